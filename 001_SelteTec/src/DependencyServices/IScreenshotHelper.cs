@@ -1,0 +1,10 @@
+namespace SelteTec.DependencyServices
+{
+	public interface IScreenshotHelper
+	{
+        /// <summary>
+        /// The result of saving is returned as a string.
+        /// </summary>
+        string SaveScreenshotToPhotoLibrary();
+	}
+}
