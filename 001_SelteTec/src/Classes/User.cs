@@ -7,7 +7,6 @@ using SelteTec.Data.Readers;
 using SelteTec.Pages;
 using SelteTec.Pages.Connection;
 using SelteTec.Pages.Diagnostics;
-using SelteTec.Pages.Events;
 using SelteTec.Pages.ServiceForms.Base;
 using SelteTec.UI;
 using SelteTec.UI.Nav;

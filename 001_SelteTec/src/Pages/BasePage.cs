@@ -6,7 +6,6 @@ using SelteTec.Data;
 using SelteTec.Data.JsonObjects;
 using SelteTec.DRANEDOR.Utils;
 using SelteTec.Classes;
-using SelteTec.Classes.Unit;
 using SelteTec.Constants;
 using SelteTec.Contracts;
 using SelteTec.UI;
@@ -243,7 +242,7 @@ namespace SelteTec.Pages
 				if (json.lt.ContainsKey("pt"))
 				{
 					string title = json.lt["pt"];
-					title = title.ToTitleCase();
+					title = StringUtils.ToTitleCase(title);
 					Title = title;
 				}
 			}

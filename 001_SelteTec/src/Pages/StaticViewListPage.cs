@@ -1,16 +1,12 @@
 using System.Collections.Generic;
 using System.Diagnostics.Contracts;
 using SelteTec.Data.JsonObjects;
-using SelteTec.Data.JsonObjects.ControlStatus;
-using SelteTec.Data.JsonObjects.DataList;
-using SelteTec.Data.JsonObjects.DataList.JsonVlItems;
 using SelteTec.Data.JsonObjects.UnitStatus;
 using SelteTec.DRANEDOR.Utils;
 using SelteTec.Styles;
 using SelteTec.UI.Factories;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using SkiaSharp.Extended.UI.Controls;
 using Xamarin.Forms;
 
 namespace SelteTec.Pages

@@ -2,7 +2,6 @@ using System;
 using SelteTec.Data;
 using SelteTec.Data.JsonObjects;
 using SelteTec.Pages.AdvancedSetup;
-using SelteTec.Pages.AdvancedSetup.AdvancedSetupMenu;
 using SelteTec.Pages.Calibration;
 using SelteTec.Pages.Diagnostics;
 using SelteTec.Pages.EZSetup;

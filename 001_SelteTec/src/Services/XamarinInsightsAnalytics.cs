@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using Microsoft.AppCenter.Analytics;
-using Microsoft.AppCenter.Crashes;
 
-using Plugin.BLE.Abstractions;
 
 using SelteTec.Contracts;
 using SelteTec.Structs;

@@ -1,7 +1,6 @@
 using Plugin.BLE;
 using Plugin.BLE.Abstractions;
 using Plugin.BLE.Abstractions.Contracts;
-using Plugin.BLE.Abstractions.Exceptions;
 using System.Text;
 using System.Threading;
 using System.Collections.Generic;
@@ -205,7 +204,7 @@ namespace SelteTec.Data.Readers
 		}
 		private void CancelConnectionAttempt()
 		{
-			if (connectionStep.StepIsPartOfConnectionProcess())
+			if (BluetoothConnectionStepMethods.StepIsPartOfConnectionProcess(connectionStep))
 			{
 				if (connectionTokenSource != null)
 				{

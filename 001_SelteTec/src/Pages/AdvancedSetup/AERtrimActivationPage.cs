@@ -1,14 +1,11 @@
 using SelteTec.Constants;
 using SelteTec.Data.JsonObjects;
 using SelteTec.DRANEDOR.Utils;
-using SelteTec.Monitors.Operations;
-using SelteTec.Monitors.Polling;
 using SelteTec.Services;
 using SelteTec.Structs;
 using SelteTec.Styles;
 using SelteTec.UI.CustomRenderers;
 using SelteTec.UI.Factories;
-using SelteTec.User;
 using Newtonsoft.Json;
 using System;
 using Xamarin.Forms;

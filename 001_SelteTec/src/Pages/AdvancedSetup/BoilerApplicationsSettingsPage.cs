@@ -1,9 +1,6 @@
 using SelteTec.Constants;
 using SelteTec.Data.JsonObjects;
 using SelteTec.Data.JsonObjects.AdvancedSetup;
-using SelteTec.Monitors.GlobalMonitors;
-using SelteTec.Monitors.Operations;
-using SelteTec.Monitors.Polling;
 using SelteTec.Services;
 using SelteTec.Styles;
 using SelteTec.UI.Factories;

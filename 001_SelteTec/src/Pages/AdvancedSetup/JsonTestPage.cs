@@ -1,5 +1,4 @@
 using SelteTec.Data.JsonObjects;
-using SelteTec.Monitors.Operations;
 using SelteTec.Services;
 using Newtonsoft.Json;
 using Xamarin.Forms;

@@ -1,8 +1,6 @@
 using SelteTec.Constants;
 using SelteTec.Data.JsonObjects;
 using SelteTec.Data.JsonObjects.AdvancedSetup;
-using SelteTec.Monitors.Operations;
-using SelteTec.Monitors.Polling;
 using SelteTec.Structs;
 using SelteTec.UI.Factories;
 using SelteTec.UI.Factories.IncDec;

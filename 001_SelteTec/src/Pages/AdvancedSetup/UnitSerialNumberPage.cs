@@ -30,7 +30,7 @@ namespace SelteTec.Pages.AdvancedSetup
         {
             numberButtons = new List<Button>();
             letterButtons = new List<Button>();
-            SetPageID("as_111", addToTop:true);
+            SetPageID("as_111");
 		}
 
         /// <summary>

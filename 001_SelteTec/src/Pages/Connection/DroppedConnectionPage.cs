@@ -3,7 +3,6 @@ using SelteTec.Contracts;
 using SelteTec.Structs;
 using SelteTec.UI.Factories;
 using SelteTec.Styles;
-using SelteTec.EventTracking;
 using Newtonsoft.Json;
 
 namespace SelteTec.Pages.Connection

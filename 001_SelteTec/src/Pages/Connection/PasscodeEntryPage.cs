@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
 using SelteTec.Contracts;
-using SelteTec.Extensions;
-using SelteTec.Utility;
 using SelteTec.UI;
 using SelteTec.Data.JsonObjects.Connection;
 using SelteTec.Styles;
 using Newtonsoft.Json;
 using Xamarin.Forms;
-using SelteTec.Common.Interfaces;
 using SelteTec.UI.Factories;
 
 namespace SelteTec.Pages.Connection

@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 using Plugin.BLE.Abstractions.EventArgs;
 using SelteTec.Data.Readers;
 using SelteTec.Styles;
-using SelteTec.Data.Writers;
 using SelteTec.UI.Factories;
 using SelteTec.UI.CustomRenderers;
 using System.Text.RegularExpressions;

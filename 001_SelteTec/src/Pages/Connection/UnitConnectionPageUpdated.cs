@@ -5,11 +5,7 @@ using System.Text;
 using System.Threading.Tasks;
 using Plugin.BluetoothLE;
 using Xamarin.Forms;
-using SelteTec.Models.AEData;
-using SelteTec.Models.AEData.Parser;
 using Newtonsoft.Json;
-using Plugin.Clipboard;
-using SelteTec.Interfaces;
 
 namespace SelteTec.Pages.Connection
 {

@@ -6,8 +6,6 @@ using SelteTec.Styles;
 using SelteTec.UI.Factories;
 
 using Xamarin.Forms;
-using static SelteTec.UI.Constants.Constants;
-using static SelteTec.UI.Factories.FontFactory;
 using SelteTec.UI.CustomRenderers;
 
 namespace SelteTec.Pages.Connection

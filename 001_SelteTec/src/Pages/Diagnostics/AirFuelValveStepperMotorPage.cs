@@ -1,6 +1,5 @@
 using SelteTec.Constants;
 using SelteTec.Data.JsonObjects.Diagnostics;
-using SelteTec.Data.JsonObjects.UniversalPage;
 using SelteTec.Styles;
 using SelteTec.UI.Factories;
 using SelteTec.UI.Factories.DisplayMeter;

@@ -1,6 +1,5 @@
 using SelteTec.Constants;
 using SelteTec.Data.JsonObjects.Diagnostics;
-using SelteTec.Data.JsonObjects.Picker_SingleSelection;
 using SelteTec.Data.JsonObjects;
 using SelteTec.Styles;
 using SelteTec.UI.Factories;

@@ -1,6 +1,5 @@
 using System;
 using Newtonsoft.Json;
-using Plugin.BLE.Abstractions;
 using Xamarin.Forms;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -13,14 +12,10 @@ using SelteTec.Data;
 using SelteTec.UI.CustomRenderers;
 using SelteTec.UI.Factories.IncDec;
 using SelteTec.UI.Factories.DisplayMeter;
-using SelteTec.UI.Factories.OutterSlider;
 using SelteTec.Data.JsonObjects;
 using SelteTec.Data.JsonObjects.Diagnostics;
-using SelteTec.Data.JsonObjects.JsonPlanView;
 using SelteTec.Styles;
-using SelteTec.UI.Factories.DiagnosticAnimation;
 using SelteTec.UI.Factories.SliderView;
-using Microsoft.AppCenter.Crashes;
 
 namespace SelteTec.Pages.Diagnostics
 {
@@ -362,13 +357,13 @@ namespace SelteTec.Pages.Diagnostics
         /// </summary>
         void OnTestButtonPressed(Object sender, EventArgs args)
         {
-            user.SendJsonControlCommand(testControlID);
+            user.SendJsonControlCommand(testControlID, null);
             DeactivateBothTestButtons();
         }
 
         void OnTestHeartbeatButtonPressed(Object sender, EventArgs args)
         {
-            user.SendJsonControlCommand(testHeartbeatControlID);
+            user.SendJsonControlCommand(testHeartbeatControlID, null);
             DeactivateBothTestButtons();
         }
 
@@ -487,7 +482,7 @@ namespace SelteTec.Pages.Diagnostics
 
             // Temperature mode accepts 0 to 200; any other mode is treated as a percentage from 0
             // to 100. Hold time is limited to 0 to 120 seconds.
-            if(mode == ProgrammedAutoRunMode.OutputTemperatureMode) {
+            if(mode == ProgrammedAutoRunMode.Setpoint) {
                 var tempDetail = CellFactory.DynamicTemperatureEntryCell(new JsonControlListTemperature { t = valueTitle, min = 0, max = 200, v = value}, OnValueChanged);
                 sp.Children.Add(tempDetail);
             } else {

@@ -35,7 +35,7 @@ namespace SelteTec.Pages.Diagnostics
             var relaysList = new List<JObject>();
             // Each relay entry stays a raw JObject so the list factory can choose a control per
             // entry.
-            foreach (var item in relaysJson.cl)
+            foreach (JObject item in relaysJson.cl)
             {
                 relaysList.Add(item);
             }

@@ -4,7 +4,6 @@ using Xamarin.Forms;
 using SelteTec.Pages.EZSetup.Base;
 using SelteTec.Data.JsonObjects.EZSetup;
 using SelteTec.UI.Factories;
-using SelteTec.Network;
 
 namespace SelteTec.Pages.EZSetup
 {

@@ -7,7 +7,6 @@ using SelteTec.Data.JsonObjects.EZSetup.Base;
 using SelteTec.Pages.EZSetup.Base;
 using SelteTec.UI;
 using SelteTec.UI.Factories;
-using SelteTec.UI.Factories.EZSetup;
 using SelteTec.UI.Factories.RadioSelection;
 using Newtonsoft.Json;
 using Xamarin.Forms;

@@ -1,6 +1,5 @@
 using SelteTec.Constants;
 using SelteTec.UI.Factories;
-using SelteTec.UI.Factories.EZSetup;
 using Newtonsoft.Json;
 using Xamarin.Forms;
 

@@ -4,7 +4,6 @@ using SelteTec.Pages.EZSetup.Dynamic;
 using SelteTec.Styles;
 using SelteTec.UI;
 using SelteTec.UI.Factories;
-using SelteTec.UI.Factories.EZSetup;
 using Newtonsoft.Json;
 using Xamarin.Forms;
 

@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using SelteTec.Canvases;
 using SelteTec.Contracts.EZSetup;
 using SelteTec.Data.JsonObjects;
 using SelteTec.Data.JsonObjects.EZSetup;
 using SelteTec.Pages.EZSetup.Base;
-using SelteTec.UI.BaseLayout.Templates;
 using SelteTec.UI.Factories;
 using SelteTec.UI.Factories.Cells;
 using Newtonsoft.Json;

@@ -1,10 +1,7 @@
-using SelteTec.Canvases;
-using SelteTec.Colors;
 using SelteTec.Contracts.EZSetup;
 using SelteTec.Data.JsonObjects;
 using SelteTec.Data.JsonObjects.EZSetup;
 using SelteTec.Pages.EZSetup.Base;
-using SelteTec.UI.BaseLayout.Templates;
 using SelteTec.UI.CustomRenderers;
 using SelteTec.UI.Factories;
 using SelteTec.UI.Factories.Cells;

@@ -1,4 +1,3 @@
-using SelteTec.Canvases;
 using SelteTec.Contracts.EZSetup;
 using SelteTec.Data.JsonObjects.EZSetup;
 using SelteTec.Pages.EZSetup.Base;

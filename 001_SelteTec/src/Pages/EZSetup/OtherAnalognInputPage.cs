@@ -1,8 +1,6 @@
 using SelteTec.Pages.EZSetup.Base;
-using SelteTec.Canvases;
 using SelteTec.Contracts.EZSetup;
 using SelteTec.Data.JsonObjects.EZSetup.Base;
-using SelteTec.UI.BaseLayout.Templates;
 using SelteTec.UI.Factories;
 using SelteTec.UI.TemperatureXYChart;
 using Newtonsoft.Json;

@@ -1,7 +1,5 @@
 using SelteTec.Pages.EZSetup.Base;
-using SelteTec.Colors;
 using SelteTec.Data.JsonObjects.EZSetup;
-using SelteTec.UI.BaseLayout.Templates;
 using SelteTec.UI.Factories.LargeNumericEntry;
 using Newtonsoft.Json;
 using Xamarin.Forms;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using SelteTec.Canvases;
 using SelteTec.Contracts.EZSetup;
 using SelteTec.Data.JsonObjects.EZSetup.Base;
 using SelteTec.Pages.EZSetup.Base;

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
-using SelteTec.Canvases;
 using SelteTec.Contracts.EZSetup;
 using SelteTec.Data.JsonObjects.EZSetup.Base;
 using SelteTec.Pages.EZSetup.Base;
-using SelteTec.UI.BaseLayout.Templates;
 using SelteTec.UI.Factories;
 using SelteTec.UI.Factories.RadioSelection;
 using Newtonsoft.Json;

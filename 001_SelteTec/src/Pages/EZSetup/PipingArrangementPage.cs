@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using SelteTec.Canvases;
 using SelteTec.Contracts.EZSetup;
 using SelteTec.Data.JsonObjects.EZSetup.Base;
 using SelteTec.Pages.EZSetup.Base;
@@ -34,7 +33,7 @@ namespace SelteTec.Pages.EZSetup
             Label topHeader = LabelFactory.TopHeaderInstructionalText(GetTerm("in"));
             // The first item is preselected, which presumably fires OnItemSelected and shows Next
             // without a tap.
-            RadioSelectionListView listView = GetItemListView(items, selectsFirstItem : true);
+            RadioSelectionListView listView = GetItemListView(items, selectedItemID : items[0].ID);
 
 
             StackLayout contentStack = new StackLayout();

@@ -28,7 +28,7 @@ namespace SelteTec.Pages.EZSetup
             items.Add(new RadioSelectionListItem { Title = GetTerm("usb"), ID = 1 });
             items.Add(new RadioSelectionListItem { Title = GetTerm("ob"), ID = 2 });
 
-            RadioSelectionListView listView = GetItemListView(items, selectsFirstItem : true);
+            RadioSelectionListView listView = GetItemListView(items, selectedItemID : items[0].ID);
 
             DrawMainContent(json, listView);
         }

@@ -1,7 +1,6 @@
 using Xamarin.Forms;
 using SelteTec.Data.JsonObjects;
 using SelteTec.UI.UnitStatus;
-using SelteTec.Network;
 using SelteTec.Classes;
 using SelteTec.Pages.UnitStatus.Base;
 using SelteTec.UI.Factories;

@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using Xamarin.Forms;
-using SelteTec.Network;
 using SelteTec.Styles;
 using SelteTec.Pages.UnitStatus;
 using SelteTec.Data.JsonObjects;

@@ -6,11 +6,8 @@ using SelteTec.UI.Factories;
 using SelteTec.DRANEDOR.Utils;
 using SelteTec.Data.API;
 using SelteTec.Contracts;
-using SelteTec.Data.API.interfaces;
-using SelteTec.Pages.ServiceForms.interfaces;
 using Newtonsoft.Json;
 using SelteTec.Data.JsonObjects;
-using SelteTec.DRANEDOR.Classes;
 
 namespace SelteTec.Pages.ServiceForms
 {
@@ -57,7 +54,7 @@ namespace SelteTec.Pages.ServiceForms
 				stack.Children.Add(bigLabel);
 			}
 
-			textLabel = LabelFactory.GetLabel(GetTextBlockItemWithNameInSet("onAERCheckTextID"), 15, Styles.Colors.textGrey, CustomFont.Helvetica_55_Roman);
+			textLabel = LabelFactory.GetLabel(TextBlocksList()[0], 15, Styles.Colors.textGrey, CustomFont.Helvetica_55_Roman);
 			textLabel.HorizontalOptions = LayoutOptions.CenterAndExpand;
 			textLabel.VerticalOptions = LayoutOptions.Start;
 			stack.Children.Add(textLabel);

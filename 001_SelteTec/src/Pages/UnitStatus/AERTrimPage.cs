@@ -1,12 +1,9 @@
 using System;
 using System.Threading.Tasks;
-using SelteTec.Behaviors;
 using SelteTec.Data;
 using SelteTec.Data.JsonObjects.UnitStatus;
-using SelteTec.Data.JsonObjects.CustomClasses.AERtrimStatus;
 using SelteTec.DRANEDOR.Utils;
 using SelteTec.Styles;
-using SelteTec.UI.Controls.Labels;
 using Xamarin.Forms;
 using SelteTec.Structs;
 using SelteTec.UI.Factories;

@@ -1,7 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using SelteTec.Resources.Strings;
-using SelteTec.UI.Controls;
 using SelteTec.UI.Factories;
 using SelteTec.Styles;
 using SelteTec.Pages.UnitStatus.Base;

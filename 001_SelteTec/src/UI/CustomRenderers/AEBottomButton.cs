@@ -5,7 +5,6 @@ using SelteTec.Data.JsonObjects;
 using SelteTec.Styles;
 using SelteTec.UI.CustomRenderers;
 using Xamarin.Forms;
-using static SelteTec.Styles.Constants;
 
 namespace SelteTec.UI.CustomRenderers
 {

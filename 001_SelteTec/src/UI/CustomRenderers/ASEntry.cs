@@ -1,4 +1,3 @@
-using Plugin.Clipboard;
 using Xamarin.Forms;
 
 namespace SelteTec.UI.CustomRenderers

@@ -1,9 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using SelteTec.UI.Pages;
-using SelteTec.UI.Lib;
-using SelteTec.Lib;
 
 namespace SelteTec.UI.Factories
 {

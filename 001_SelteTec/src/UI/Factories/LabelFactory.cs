@@ -1,7 +1,6 @@
 using System;
 using Xamarin.Forms;
 using SelteTec.UI.CustomRenderers;
-using SelteTec.Lib;
 
 namespace SelteTec.UI.Factories
 {

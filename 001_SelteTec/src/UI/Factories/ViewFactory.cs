@@ -6,22 +6,14 @@ using Xamarin.Forms;
 using Newtonsoft.Json.Linq;
 using Xamarin.Forms.Shapes;
 using System.Diagnostics;
-using Switch = SelteTec.UI.Factories.Switch.Switch;
 using SelteTec.Data.JsonObjects;
 using SelteTec.Styles;
-using SelteTec.UI.Factories.NumberedPad;
 using SelteTec.UI.UnitStatus;
-using SelteTec.UI.Factories.AlarmsStatusView;
 using SelteTec.UI.Factories.DynamicViews;
-using SelteTec.UI.Factories.ButtonGroup;
-using SelteTec.UI.Factories.IconView;
 using SelteTec.UI.Factories.LargeNumericEntry;
-using SelteTec.UI.Factories.TextView;
-using SelteTec.UI.Factories.ButtonView;
 using SelteTec.UI.Factories.IncDec;
 using SelteTec.UI.Factories.SliderView;
 using SelteTec.UI.Factories.DisplayMeter;
-using SelteTec.UI.Factories.DataTableView;
 
 using System.Diagnostics.Contracts;
 
@@ -727,7 +719,7 @@ namespace SelteTec.UI.Factories
                     var controlListPage = JsonConvert.DeserializeObject<JsonControlListPage>(item.ToString());
                     List<JObject> cardList = new List<JObject>();
                     // A null "cl" throws here and is caught below, producing the placeholder cell.
-                    foreach (var card in controlListPage.cl)
+                    foreach (JObject card in controlListPage.cl)
                     {
                         cardList.Add(card);
                     }

@@ -2,13 +2,9 @@ using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
-using SelteTec.Constants.UI;
 using SelteTec.Styles;
 using SelteTec.UI.CustomRenderers;
 using SelteTec.UI.Factories;
-using SelteTec.Classes.UI;
-using SelteTec.UI.Screens;
-using SelteTec.Constants.Device;
 using SelteTec.Classes.Trending;
 
 namespace SelteTec.UI.Graphs

@@ -3,15 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using Xamarin.Forms;
 using SkiaSharp;
-using SkiaSharp.Views.Forms;
 using Microcharts;
 using Microcharts.Forms;
 using SelteTec.UI.CustomRenderers;
 using SelteTec.UI.Factories;
 using SelteTec.Classes.Trending;
 using SelteTec.Constants.Trending;
-using SelteTec.UI.Controllers;
-using SelteTec.Classes.UI;
 using Entry = Microcharts.Entry;
 
 

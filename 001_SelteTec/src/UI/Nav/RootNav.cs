@@ -8,7 +8,6 @@ using SelteTec.UI.CustomRenderers;
 
 using SelteTec.UI.Factories;
 using SelteTec.DependencyServices;
-using Microsoft.AppCenter.Analytics;
 
 namespace SelteTec.UI.Nav
 {

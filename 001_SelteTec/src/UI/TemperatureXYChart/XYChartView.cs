@@ -143,7 +143,7 @@ namespace SelteTec.UI.TemperatureXYChart
         {
             int touchRange = 15;
 
-            if (args.State == TouchEventState.Started)
+            if (args.State == TouchEventState.Began)
             {
                 selectedPoint = null;
 
@@ -201,7 +201,7 @@ namespace SelteTec.UI.TemperatureXYChart
         public void OnSideColumnTouched(object sender, SideTouchEventArgs args)
         {
             int touchRange = 15;
-            if (args.State == TouchEventState.Started)
+            if (args.State == TouchEventState.Began)
             {
                 // Only select if a line is within y range.
                 selectedPoint = GetTouchedChartPointIfAny(args.Value, yMin, yMax, touchRange, XYChartAxis.Vertical);
@@ -269,7 +269,7 @@ namespace SelteTec.UI.TemperatureXYChart
         {
             int touchRange = 15;
 
-            if (args.State == TouchEventState.Started)
+            if (args.State == TouchEventState.Began)
             {
                 selectedPoint = GetTouchedChartPointIfAny(args.Value, xMin, xMax, touchRange, XYChartAxis.Horizontal);
 

@@ -360,7 +360,7 @@ namespace SelteTec.UI.UnitStatus
                     new Image
                     {
                         VerticalOptions = LayoutOptions.Start,
-                        Source = ImageFactory.EventHexIcon(1)
+                        Source = ImageFactory.EventHexIconImageName(1)
                     },
                     new StackLayout
                     {

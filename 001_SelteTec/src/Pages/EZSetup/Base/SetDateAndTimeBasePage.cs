@@ -1,6 +1,5 @@
 using SelteTec.Constants;
 using SelteTec.Data.JsonObjects.EZSetup.Base;
-using SelteTec.Pages.Settings;
 using SelteTec.UI.Factories;
 using Newtonsoft.Json;
 using System;

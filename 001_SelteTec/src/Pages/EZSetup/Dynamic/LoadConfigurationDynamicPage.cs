@@ -1,6 +1,5 @@
 using System;
 using SelteTec.Contracts;
-using SelteTec.Data.JsonObjects.Base;
 using SelteTec.Data.JsonObjects.EZSetup;
 using SelteTec.Data.JsonObjects.EZSetup.Base;
 using SelteTec.UI.CustomRenderers;

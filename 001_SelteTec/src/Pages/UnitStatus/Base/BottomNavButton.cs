@@ -1,10 +1,7 @@
 using System;
-using SelteTec.Constants.Screen;
 using SelteTec.Contracts;
 using SelteTec.Pages;
 using SelteTec.Pages.UnitStatus.Base;
-using SelteTec.Pages.UnitStatus.Factories;
-using SelteTec.Pages.UnitStatus.Setup;
 using SelteTec.Styles;
 using SelteTec.UI.Factories;
 using Xamarin.Forms;

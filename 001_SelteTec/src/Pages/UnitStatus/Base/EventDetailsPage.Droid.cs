@@ -4,7 +4,6 @@ using Newtonsoft.Json;
 using SelteTec.Data.JsonObjects.UnitStatus;
 using SelteTec.Styles;
 using SelteTec.UI.Factories;
-using SelteTec.UI.Controls;
 
 namespace SelteTec.Pages.UnitStatus.Base
 {

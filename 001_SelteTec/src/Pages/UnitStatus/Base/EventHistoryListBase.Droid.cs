@@ -5,7 +5,6 @@ using SelteTec.Data.JsonObjects.UnitStatus;
 using Xamarin.Forms;
 using SelteTec.UI.Factories;
 using SelteTec.Styles;
-using SelteTec.Resources.Strings;
 using SelteTec.Constants;
 using Xamarin.Forms.Xaml;
 using SelteTec.DRANEDOR.Utils;
@@ -283,7 +282,7 @@ namespace SelteTec.Pages.UnitStatus.Base
             var root = new StackLayout { Orientation = StackOrientation.Horizontal, Padding = new Thickness(20, 0, 20, 0), HeightRequest = 60, Spacing = 0 };
 
             // Disabling the cell blocks taps on rows where SelectionEnabled is false.
-            SetBinding(IsEnabledProperty, "SelectionEnabled");
+            this.SetBinding(IsEnabledProperty, "SelectionEnabled");
 
             var icon = ImageFactory.EventHexIcon(1);
             icon.HorizontalOptions = LayoutOptions.Start;

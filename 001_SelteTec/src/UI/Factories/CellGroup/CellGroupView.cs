@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using SelteTec.Data.JsonObjects;
-using SelteTec.Data.Metadata;
 using SelteTec.Styles;
 using SelteTec.UI.CustomRenderers;
 using SelteTec.UI.Factories.Cells;

@@ -2,7 +2,6 @@ using System;
 using Xamarin.Forms;
 using SelteTec.Classes;
 using SelteTec.DRANEDOR.Utils;
-using Plugin.Clipboard;
 using SelteTec.Contracts;
 using SelteTec.UI.CustomRenderers;
 using SelteTec.Styles;

@@ -1,6 +1,5 @@
 using System;
 using SelteTec.UI.Factories.IncDec;
-using SelteTec.UI.Utils;
 using Xamarin.Forms;
 
 namespace SelteTec.UI.Factories.Cells

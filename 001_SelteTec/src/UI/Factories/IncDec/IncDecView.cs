@@ -3,7 +3,6 @@ using Xamarin.Forms;
 using SelteTec.Styles;
 using System.Threading.Tasks;
 using SelteTec.DRANEDOR.Utils;
-using SelteTec.GATT;
 
 namespace SelteTec.UI.Factories.IncDec
 {

@@ -1,7 +1,6 @@
 using System;
 using SelteTec.Constants;
 using SelteTec.Constants.Trending;
-using SelteTec.UI.Formatters.Trending;
 using SelteTec.Styles;
 using Xamarin.Forms;
 

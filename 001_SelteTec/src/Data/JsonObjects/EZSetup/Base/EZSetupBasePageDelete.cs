@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using SelteTec.Classes;
 using SelteTec.Pages;
 using SelteTec.UI.Factories;
+using RadioSelection = SelteTec.UI.Factories.RadioSelection;
 using Newtonsoft.Json;
 using Xamarin.Forms;
 

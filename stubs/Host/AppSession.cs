@@ -1,0 +1,125 @@
+// The host's side of a running app: it starts App as the Android head would, raises Appearing and
+// Disappearing as pages come and go, and carries out the typed commands on the visible page.
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using Plugin.BluetoothLE;
+using SelteTec.DependencyServices;
+using SelteTec.Platform;
+using SelteTec.UI;
+using Xamarin.Forms;
+
+namespace SelteTec.Host {
+    public class AppSession {
+        public HeadlessPlatform Platform { get; private set; }
+        public App App { get; private set; }
+        public StandInUnit Unit { get; private set; }
+        public ScreenReader Screen { get; private set; }
+        public MainLoop Loop => Platform.Loop;
+
+        /// <summary>How long the loop runs after a command before the page is read.</summary>
+        public int SettleMilliseconds { get; set; } = 700;
+
+        Page shownPage;
+
+        /// <summary>Installs the platform stand-in and the stand-in unit, then creates and starts App on the loop.</summary>
+        public static AppSession Start(int runMilliseconds = 1000) {
+            var session = new AppSession();
+            session.Platform = HeadlessPlatform.Install();
+            DependencyService.Register<IAppVersion, AppVersion>();
+            DependencyService.Register<IScreenshotHelper, ScreenshotHelper>();
+            session.Unit = new StandInUnit();
+            CrossBleAdapter.Current = session.Unit.Adapter;
+            session.Loop.Post(_ => {
+                session.App = new App();
+                session.App.SendStart();
+                session.Screen = new ScreenReader(session.App);
+                session.Loop.StartTimer(TimeSpan.FromMilliseconds(50), () => { session.SyncAppearing(); return true; });
+            }, null);
+            session.Run(runMilliseconds);
+            return session;
+        }
+
+        public void Run(int milliseconds) => Loop.Run(TimeSpan.FromMilliseconds(milliseconds));
+
+        public bool RunUntil(Func<bool> done, int milliseconds = 5000) => Loop.RunUntil(done, TimeSpan.FromMilliseconds(milliseconds));
+
+        /// <summary>Carries out one command on the loop, lets the app settle and returns what is shown.</summary>
+        public string Do(string command) {
+            string error = null;
+            Loop.Post(_ => error = Execute(command), null);
+            int wait = SettleMilliseconds;
+            var parts = command.Trim().Split(new[] { ' ' }, 2);
+            if (parts[0] == "wait" && parts.Length > 1) int.TryParse(parts[1], out wait);
+            Run(wait);
+            SyncAppearing();
+            return (error != null ? error + "\n" : "") + Screen.Render(Platform);
+        }
+
+        /// <summary>Runs one command; returns an error text, or null.</summary>
+        public string Execute(string line) {
+            var parts = line.Trim().Split(new[] { ' ' }, 2);
+            string verb = parts[0];
+            string rest = parts.Length > 1 ? parts[1].Trim() : "";
+            switch (verb) {
+                case "tap":
+                    return Screen.Tap(rest) ? null : "nothing to tap named '" + rest + "'";
+                case "type": {
+                    var args = rest.Split(new[] { ' ' }, 2);
+                    var entry = Screen.Nth<InputView>(Screen.VisiblePage, int.Parse(args[0]));
+                    if (entry == null) return "no entry " + args[0];
+                    entry.Text = args.Length > 1 ? args[1] : "";
+                    (entry as Entry)?.SendCompleted();
+                    return null;
+                }
+                case "pick": {
+                    var args = rest.Split(new[] { ' ' }, 2);
+                    var picker = Screen.Nth<Picker>(Screen.VisiblePage, int.Parse(args[0]));
+                    if (picker == null) return "no picker " + args[0];
+                    int index = picker.Items.ToList().FindIndex(i => string.Equals(i, args.Length > 1 ? args[1] : "", StringComparison.OrdinalIgnoreCase));
+                    if (index < 0) return "no item '" + (args.Length > 1 ? args[1] : "") + "'";
+                    picker.SelectedIndex = index;
+                    return null;
+                }
+                case "toggle": {
+                    var toggle = Screen.Nth<Switch>(Screen.VisiblePage, int.Parse(rest));
+                    if (toggle == null) return "no switch " + rest;
+                    toggle.IsToggled = !toggle.IsToggled;
+                    return null;
+                }
+                case "menu":
+                    RootPage.Instance.IsPresented = true;
+                    return null;
+                case "back":
+                    Back();
+                    return null;
+                case "answer":
+                    return Platform.Answer(rest) ? null : "no alert to answer with '" + rest + "'";
+                case "wait":
+                case "show":
+                case "":
+                    return null;
+                default:
+                    return "unknown command '" + verb + "'";
+            }
+        }
+
+        void Back() {
+            var modals = App.MainPage.Navigation.ModalStack;
+            Page top = modals.Count > 0 ? modals[modals.Count - 1] : App.MainPage;
+            if (!top.SendBackButtonPressed() && modals.Count > 0) {
+                App.MainPage.Navigation.PopModalAsync();
+            }
+        }
+
+        /// <summary>No renderer raises Appearing here, so the host does it when the visible page changes.</summary>
+        public void SyncAppearing() {
+            var page = Screen?.VisiblePage;
+            if (page == shownPage) return;
+            shownPage?.SendDisappearing();
+            shownPage = page;
+            page?.SendAppearing();
+        }
+    }
+}

@@ -1,0 +1,37 @@
+// The start program: stands in for the phone platform, starts the app and takes commands from
+// standard input, one per line (see the README).
+using System;
+using System.Threading;
+using Xamarin.Forms;
+
+namespace SelteTec.Host {
+    public static class Program {
+        public static int Main(string[] args) {
+            var session = AppSession.Start(0);
+            bool quit = false;
+            session.Platform.UriOpened += uri => Console.WriteLine("open address: " + uri);
+            session.Platform.AlertShown += () => Console.WriteLine("(an alert is open: answer it)");
+
+            var reader = new Thread(() => {
+                Thread.Sleep(1200);
+                Console.Write(session.Loop.Invoke(() => session.Screen.Render(session.Platform)));
+                string line;
+                while ((line = Console.ReadLine()) != null && line.Trim() != "quit") {
+                    string command = line;
+                    Console.WriteLine("> " + command);
+                    string error = session.Loop.Invoke(() => session.Execute(command));
+                    if (error != null) Console.WriteLine(error);
+                    int wait = session.SettleMilliseconds;
+                    if (command.StartsWith("wait ")) int.TryParse(command.Substring(5), out wait);
+                    Thread.Sleep(wait);
+                    Console.Write(session.Loop.Invoke(() => { session.SyncAppearing(); return session.Screen.Render(session.Platform); }));
+                }
+                quit = true;
+                session.Loop.Post(_ => { }, null);
+            }) { IsBackground = true };
+            reader.Start();
+            session.Loop.RunUntil(() => quit, Timeout.InfiniteTimeSpan);
+            return 0;
+        }
+    }
+}

@@ -1,0 +1,224 @@
+// Stand-in for the boiler controller ("unit"), a device, behind the Plugin.BluetoothLE stand-in.
+// A scan finds it; it offers the service and the notify/write characteristic that
+// JsonBluetoothReaderMerged looks for, takes the "%{...}%" commands written to it and answers each
+// with "jsonstart{...}jsonend" cut into notification packets no bigger than the MTU. It answers
+// from the app's own bundled pages and builds the rest from the request.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reactive.Linq;
+using System.Reactive.Subjects;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
+using Plugin.BluetoothLE;
+using SelteTec.Data;
+using SelteTec.Data.Readers;
+
+namespace SelteTec.Host {
+    public class StandInUnit {
+        public static readonly Guid ServiceUuid = new Guid("49535343-fe7d-4ae5-8fa9-9fafd205e455");
+        public static readonly Guid CharacteristicUuid = new Guid("49535343-1E4D-4BD9-BA61-23C647249616");
+
+        public string Name { get; set; } = "RN4678-EDGE-4000";
+        public string SerialNumber { get; set; } = "G-18-0412";
+        public UnitAdapter Adapter { get; }
+        internal UnitDevice Device { get; }
+
+        /// <summary>Every command the unit took, in order.</summary>
+        public List<JObject> Commands { get; } = new List<JObject>();
+        public event Action<JObject> CommandReceived;
+
+        /// <summary>The largest packet the unit sends: the MTU the app asked for.</summary>
+        public int Mtu { get; internal set; } = 20;
+
+        readonly Random random = new Random();
+
+        public StandInUnit() {
+            Adapter = new UnitAdapter(this);
+            Device = new UnitDevice(this);
+        }
+
+        /// <summary>The unit's answer to one command, or null where it gives none.</summary>
+        public JObject Answer(JObject command) {
+            string c = (string)command["c"];
+            string pid = (string)command["pid"];
+            switch (c) {
+                case "get_unit_properties":
+                    return new JObject {
+                        ["c"] = c, ["rc"] = 0, ["n"] = "Boiler 1", ["sn"] = SerialNumber, ["i"] = 1, ["ma"] = true,
+                        ["mod"] = "Benchmark 4000", ["mm"] = false, ["ts"] = "F", ["tcid"] = "i_temp_scale", ["idf"] = false
+                    };
+                case "get_page_data":
+                    string did = (string)command["did"];
+                    return BundledPage(did != null ? pid + "_" + did : pid) ?? BundledPage(pid) ?? Refusal(c, pid);
+                case "set_control":
+                    return new JObject { ["c"] = c, ["pid"] = pid, ["cid"] = command["cid"], ["rc"] = 0 };
+                case "manual_mode":
+                case "exited_page":
+                case "keep_alive":
+                    return new JObject { ["c"] = c, ["pid"] = pid, ["rc"] = 0 };
+                default:
+                    return Refusal(c, pid);
+            }
+        }
+
+        static JObject Refusal(string c, string pid) => new JObject { ["c"] = c, ["pid"] = pid, ["rc"] = 1, ["ed"] = new JObject { ["m"] = "No page " + pid } };
+
+        /// <summary>The app's bundled page for an id, read as JsonLocalReader reads it, or null.</summary>
+        public static JObject BundledPage(string pageID) {
+            string fileName;
+            try {
+                fileName = PageDirectory.GetTestJsonFilename(pageID);
+            } catch (KeyNotFoundException) {
+                return null;
+            }
+            var stream = typeof(JsonLocalReader).Assembly.GetManifestResourceStream(JsonLocalReader.Instance.GetPathForFile(fileName));
+            if (stream == null) return null;
+            using (var reader = new StreamReader(stream)) {
+                var page = JObject.Parse(reader.ReadToEnd());
+                if (page["rc"] == null) page["rc"] = 0;
+                return page;
+            }
+        }
+
+        readonly StringBuilder received = new StringBuilder();
+
+        internal void Take(byte[] bytes) {
+            received.Append(Encoding.UTF8.GetString(bytes));
+            string text = received.ToString();
+            int start = text.IndexOf('%');
+            int end = start < 0 ? -1 : text.IndexOf('%', start + 1);
+            if (end < 0) return;
+            received.Remove(0, end + 1);
+            var command = JObject.Parse(text.Substring(start + 1, end - start - 1));
+            Commands.Add(command);
+            CommandReceived?.Invoke(command);
+            var answer = Answer(command);
+            if (answer != null) Send(answer);
+        }
+
+        void Send(JObject answer) {
+            byte[] bytes = Encoding.UTF8.GetBytes("jsonstart" + answer.ToString(Newtonsoft.Json.Formatting.None) + "jsonend");
+            var packets = new List<byte[]>();
+            for (int offset = 0; offset < bytes.Length; offset += Mtu) {
+                packets.Add(bytes.Skip(offset).Take(Mtu).ToArray());
+            }
+            Task.Run(async () => {
+                await Task.Delay(20);
+                foreach (var packet in packets) Device.Characteristic.Notify(packet);
+            });
+        }
+    }
+
+    public class UnitAdapter : IAdapter {
+        readonly StandInUnit unit;
+        IDisposable scan;
+
+        public UnitAdapter(StandInUnit unit) {
+            this.unit = unit;
+        }
+
+        public bool IsScanning { get; private set; }
+
+        public IObservable<AdapterStatus> WhenStatusChanged() => Observable.Return(AdapterStatus.PoweredOn);
+
+        public IObservable<IScanResult> Scan() {
+            IsScanning = true;
+            return Observable.Timer(TimeSpan.FromMilliseconds(300)).Select(_ => (IScanResult)new ScanResult(unit.Device));
+        }
+
+        public void StopScan() {
+            IsScanning = false;
+        }
+
+        class ScanResult : IScanResult {
+            public ScanResult(IDevice device) {
+                Device = device;
+            }
+
+            public IDevice Device { get; }
+        }
+    }
+
+    class UnitDevice : IDevice, IGattService {
+        readonly StandInUnit unit;
+        readonly BehaviorSubject<ConnectionStatus> status = new BehaviorSubject<ConnectionStatus>(ConnectionStatus.Disconnected);
+
+        public UnitDevice(StandInUnit unit) {
+            this.unit = unit;
+            Characteristic = new UnitCharacteristic(unit, this);
+        }
+
+        public UnitCharacteristic Characteristic { get; }
+        public string Name => unit.Name;
+        public Guid Uuid { get; } = Guid.NewGuid();
+        public ConnectionStatus Status => status.Value;
+        public PairingStatus PairingStatus => PairingStatus.Paired;
+
+        public void Connect(ConnectionConfig config = null) {
+            Task.Delay(100).ContinueWith(_ => status.OnNext(ConnectionStatus.Connected));
+        }
+
+        public void CancelConnection() {
+            if (status.Value != ConnectionStatus.Disconnected) status.OnNext(ConnectionStatus.Disconnected);
+        }
+
+        public IObservable<ConnectionStatus> WhenStatusChanged() => status;
+
+        public IObservable<IDevice> WhenConnected() => status.Where(s => s == ConnectionStatus.Connected).Select(_ => (IDevice)this);
+
+        public IObservable<int> RequestMtu(int size) {
+            unit.Mtu = size;
+            return Observable.Return(size);
+        }
+
+        public IObservable<IGattService> DiscoverServices() => Observable.Return((IGattService)this);
+
+        public IObservable<IGattCharacteristic> GetKnownCharacteristics(Guid serviceUuid, params Guid[] characteristicIds) => DiscoverCharacteristics();
+
+        public IObservable<bool> PairingRequest(string pin = null) => Observable.Return(true);
+
+        Guid IGattService.Uuid => StandInUnit.ServiceUuid;
+        IDevice IGattService.Device => this;
+
+        public IObservable<IGattCharacteristic> DiscoverCharacteristics() => Observable.Return((IGattCharacteristic)Characteristic);
+    }
+
+    class UnitCharacteristic : IGattCharacteristic {
+        readonly StandInUnit unit;
+        readonly Subject<CharacteristicGattResult> notifications = new Subject<CharacteristicGattResult>();
+        bool notifying;
+
+        public UnitCharacteristic(StandInUnit unit, IGattService service) {
+            this.unit = unit;
+            Service = service;
+        }
+
+        public IGattService Service { get; }
+        public Guid Uuid => StandInUnit.CharacteristicUuid;
+
+        internal void Notify(byte[] packet) {
+            if (notifying) notifications.OnNext(new CharacteristicGattResult(this, packet));
+        }
+
+        public IObservable<CharacteristicGattResult> WhenNotificationReceived() => notifications;
+
+        public IObservable<CharacteristicGattResult> EnableNotifications(bool useIndicationsIfAvailable = false) {
+            notifying = true;
+            return Observable.Return(new CharacteristicGattResult(this, null));
+        }
+
+        public IObservable<CharacteristicGattResult> DisableNotifications() {
+            notifying = false;
+            return Observable.Return(new CharacteristicGattResult(this, null));
+        }
+
+        public IObservable<CharacteristicGattResult> Write(byte[] value) {
+            lock (unit) unit.Take(value);
+            return Observable.Return(new CharacteristicGattResult(this, value));
+        }
+    }
+}

@@ -1,0 +1,54 @@
+using System.Linq;
+using SelteTec.Host;
+using SelteTec.UI;
+using Xamarin.Forms;
+using Xunit;
+
+namespace SelteTec.Tests {
+    /// <summary>
+    /// The app is made of process-wide singletons (RootPage, RootNav, User), so one app runs for
+    /// all the tests, started as the host starts it. What it showed at start is kept.
+    /// </summary>
+    public class RunningApp {
+        public AppSession Session { get; }
+        public string StartScreen { get; }
+        public string StartMenu { get; }
+        public string StartDetail { get; }
+
+        public RunningApp() {
+            Session = AppSession.Start(1500);
+            StartScreen = Session.Screen.Render();
+            var detail = (Pages.BasePage)((NavigationPage)RootPage.Instance.Detail).CurrentPage;
+            StartDetail = detail.trackingName + ": " + string.Join(" ", ScreenReader.Elements(detail).OfType<Label>().Select(l => l.Text));
+            StartMenu = Session.Screen.RenderPage(RootPage.Instance.Master);
+        }
+
+        /// <summary>Closes every modal and, unless a live unit is current, connects to the stand-in unit.</summary>
+        public void Connected() {
+            Session.Loop.Post(_ => {
+                while (Session.App.MainPage.Navigation.ModalStack.Count > 0) Session.App.MainPage.Navigation.PopModalAsync(false);
+            }, null);
+            Session.Run(100);
+            if (Classes.User.Instance.currentUnit?.unitType != Contracts.UnitType.LiveUnit) {
+                Session.Do("menu");
+                Session.Do("tap Device List");
+                if (Session.Screen.Render().Contains("SCAN FOR DEVICES")) Session.Do("tap Scan for Devices");
+                Session.RunUntil(() => Session.Screen.Render().Contains(Session.Unit.Name));
+                Session.Do("tap " + Session.Unit.Name);
+                Assert.True(Session.RunUntil(() => Classes.User.Instance.currentUnit?.unitType == Contracts.UnitType.LiveUnit));
+                Session.Run(500);
+            }
+        }
+
+        /// <summary>Opens a menu section on the connected unit and returns the page shown.</summary>
+        public string Open(string section) {
+            Connected();
+            Session.Do("menu");
+            return Session.Do("tap " + section);
+        }
+    }
+
+    [CollectionDefinition("app")]
+    public class AppCollection : ICollectionFixture<RunningApp> {
+    }
+}
