@@ -1,8 +1,8 @@
 // The host's side of a running app: it starts App as the Android head would, raises Appearing and
 // Disappearing as pages come and go, and carries out the typed commands on the visible page.
 using System;
+using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using Plugin.BluetoothLE;
 using SelteTec.DependencyServices;
@@ -113,8 +113,25 @@ namespace SelteTec.Host {
             }
         }
 
+        /// <summary>
+        /// A renderer marks each page it shows as on the platform; until then a page keeps its
+        /// alerts to itself. Here every page in the app's stacks is marked.
+        /// </summary>
+        void EnablePlatform() {
+            var pages = new List<Page> { App.MainPage };
+            if (App.MainPage is MasterDetailPage root) pages.AddRange(new[] { root.Master, root.Detail });
+            pages.AddRange(App.MainPage.Navigation.ModalStack);
+            foreach (var page in pages.ToList()) {
+                if (page is NavigationPage navigation) pages.AddRange(navigation.Pages);
+            }
+            foreach (var page in pages) {
+                if (page != null && !page.IsPlatformEnabled) page.IsPlatformEnabled = true;
+            }
+        }
+
         /// <summary>No renderer raises Appearing here, so the host does it when the visible page changes.</summary>
         public void SyncAppearing() {
+            if (App != null) EnablePlatform();
             var page = Screen?.VisiblePage;
             if (page == shownPage) return;
             shownPage?.SendDisappearing();

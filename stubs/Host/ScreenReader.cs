@@ -43,7 +43,7 @@ namespace SelteTec.Host {
             foreach (var page in ShownPages()) text.Append(RenderPage(page));
             if (platform?.OpenAlert != null) {
                 var alert = platform.OpenAlert;
-                text.AppendLine("ALERT " + alert.Title + ": " + alert.Message + " [" + alert.Accept + "]" + (alert.Cancel != null ? " [" + alert.Cancel + "]" : ""));
+                text.AppendLine("ALERT " + alert.Title + ": " + alert.Message + string.Concat(new[] { alert.Accept, alert.Cancel }.Where(b => b != null).Select(b => " [" + b + "]")));
             }
             if (platform?.OpenActionSheet != null) {
                 var sheet = platform.OpenActionSheet;
