@@ -133,10 +133,14 @@ namespace SelteTec.Host {
         public void SyncAppearing() {
             if (App != null) EnablePlatform();
             var page = Screen?.VisiblePage;
+            if (page == null) return;
+            // A phone screen's size; laying out raises SizeChanged, on which some views draw.
+            if (page.Bounds.Width <= 0) page.Layout(new Rectangle(0, 0, 360, 640));
+            else page.ForceLayout();
             if (page == shownPage) return;
             shownPage?.SendDisappearing();
             shownPage = page;
-            page?.SendAppearing();
+            page.SendAppearing();
         }
     }
 }

@@ -53,7 +53,11 @@ namespace SelteTec.Host {
                     };
                 case "get_page_data":
                     string did = (string)command["did"];
-                    return BundledPage(did != null ? pid + "_" + did : pid) ?? BundledPage(pid) ?? Refusal(c, pid);
+                    return Answering(command, BundledPage(did != null ? pid + "_" + did : pid) ?? BundledPage(pid));
+                case "get_event_history":
+                    return Answering(command, BundledPage((string)command["ipel"] == "true" ? "po_2_list" : "us_12_list"));
+                case "get_live_events":
+                    return new JObject { ["c"] = c, ["pid"] = pid, ["rc"] = 0, ["el"] = new JArray() };
                 case "set_control":
                     return new JObject { ["c"] = c, ["pid"] = pid, ["cid"] = command["cid"], ["rc"] = 0 };
                 case "manual_mode":
@@ -63,6 +67,14 @@ namespace SelteTec.Host {
                 default:
                     return Refusal(c, pid);
             }
+        }
+
+        /// <summary>A bundled page as the answer to a command: its command and page id are the request's.</summary>
+        static JObject Answering(JObject command, JObject page) {
+            if (page == null) return Refusal((string)command["c"], (string)command["pid"]);
+            page["c"] = command["c"];
+            page["pid"] = command["pid"];
+            return page;
         }
 
         static JObject Refusal(string c, string pid) => new JObject { ["c"] = c, ["pid"] = pid, ["rc"] = 1, ["ed"] = new JObject { ["m"] = "No page " + pid } };

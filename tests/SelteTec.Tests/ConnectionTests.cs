@@ -25,11 +25,10 @@ namespace SelteTec.Tests {
             Assert.Equal("i_temp_scale", unit.temperatureControlID);
             Assert.Contains(app.Session.Unit.Commands, c => (string)c["c"] == "get_unit_properties");
 
-            string menu = app.Session.Do("menu");
+            string menu = app.Session.Screen.RenderPage(UI.RootPage.Instance.Master);
             Assert.Contains("Benchmark 4000", menu);
             Assert.Contains("Plant Overview", menu);
-            string status = app.Session.Do("tap Unit Status");
-            Assert.Contains("158°F", status);
+            Assert.Contains("158°F", app.Open("Unit Status"));
         }
 
         /// <summary>Takes what the reader hands on, in place of User.</summary>

@@ -44,6 +44,11 @@ namespace SelteTec.Tests {
         public string Open(string section) {
             Connected();
             Session.Do("menu");
+            string shown = Session.Do("tap " + section);
+            if (!shown.StartsWith("nothing to tap")) return shown;
+            // The current section's menu row is disabled; another section is opened first.
+            Session.Do("tap " + (section == "Trending" ? "Diagnostics" : "Trending"));
+            Session.Do("menu");
             return Session.Do("tap " + section);
         }
     }
