@@ -56,6 +56,10 @@ namespace SelteTec.Host {
                     return Answering(command, BundledPage(did != null ? pid + "_" + did : pid) ?? BundledPage(pid));
                 case "get_event_history":
                     return Answering(command, BundledPage((string)command["ipel"] == "true" ? "po_2_list" : "us_12_list"));
+                case "get_tr_graph_info":
+                    return Answering(command, BundledPage((string)command["gt"] == "f" ? "tr_0_fast" : "tr_0_slow"));
+                case "get_tr_graph_data":
+                    return GraphPoints(command);
                 case "get_live_events":
                     return new JObject { ["c"] = c, ["pid"] = pid, ["rc"] = 0, ["el"] = new JArray() };
                 case "set_control":
@@ -67,6 +71,33 @@ namespace SelteTec.Host {
                 default:
                     return Refusal(c, pid);
             }
+        }
+
+        int pointClock;
+
+        /// <summary>
+        /// Points for the graphs asked for (gid1..gid4), each inside the range its bundled option
+        /// gives, moving from call to call: a history of 30 points on the first call, then 3.
+        /// </summary>
+        JObject GraphPoints(JObject command) {
+            var ranges = new[] { "tr_0_fast", "tr_0_slow", "tr_11", "tr_12" }
+                .SelectMany(id => (JArray)BundledPage(id)?[id.StartsWith("tr_0") ? "gl" : "go"] ?? new JArray())
+                .GroupBy(o => (string)o["id"]).ToDictionary(g => g.Key, g => g.First());
+            int count = Math.Min((string)command["ifc"] == "true" ? 30 : 3, Math.Max(1, (int?)command["pc"] ?? 1) - 1);
+            var sets = new JArray();
+            for (int g = 1; g <= 4; g++) {
+                string gid = (string)command["gid" + g];
+                if (gid == null || !ranges.TryGetValue(gid, out var option)) continue;
+                double min = (double)option["min"], max = (double)option["max"];
+                var points = new JArray();
+                for (int i = 0; i < count; i++) {
+                    double phase = (pointClock + i) / 6.0 + g;
+                    points.Add(Math.Round(min + (max - min) * (0.5 + 0.4 * Math.Sin(phase)), 1));
+                }
+                sets.Add(new JObject { ["gid"] = gid, ["dpl"] = points });
+            }
+            pointClock += count;
+            return new JObject { ["c"] = command["c"], ["pid"] = command["pid"], ["rc"] = 0, ["gdl"] = sets };
         }
 
         /// <summary>A bundled page as the answer to a command: its command and page id are the request's.</summary>
