@@ -69,8 +69,11 @@ namespace SelteTec.Host {
                     var args = rest.Split(new[] { ' ' }, 2);
                     var entry = Screen.Nth<InputView>(Screen.VisiblePage, int.Parse(args[0]));
                     if (entry == null) return "no entry " + args[0];
+                    // As a person types: the entry takes focus, gets the text, is completed and loses focus.
+                    SetFocused(entry, true);
                     entry.Text = args.Length > 1 ? args[1] : "";
                     (entry as Entry)?.SendCompleted();
+                    SetFocused(entry, false);
                     return null;
                 }
                 case "pick": {
@@ -103,6 +106,11 @@ namespace SelteTec.Host {
                 default:
                     return "unknown command '" + verb + "'";
             }
+        }
+
+        /// <summary>Focus is set by a renderer; here the host sets it as one would.</summary>
+        static void SetFocused(VisualElement element, bool focused) {
+            if (element.IsFocused != focused) ((IVisualElementController)element).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, focused);
         }
 
         void Back() {

@@ -10,6 +10,11 @@ namespace SelteTec.Host {
             var session = AppSession.Start(0);
             bool quit = false;
             session.Platform.UriOpened += uri => Console.WriteLine("open address: " + uri);
+            // What the app sends to the unit, but for the requests that poll it.
+            session.Unit.CommandReceived += command => {
+                string c = (string)command["c"];
+                if (!c.StartsWith("get_") && c != "keep_alive") Console.WriteLine("unit got: " + command.ToString(Newtonsoft.Json.Formatting.None));
+            };
             session.Platform.AlertShown += () => Console.WriteLine("(an alert is open: answer it)");
 
             var reader = new Thread(() => {

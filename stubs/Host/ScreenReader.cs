@@ -69,7 +69,7 @@ namespace SelteTec.Host {
                     string text = LabelText(label);
                     return string.IsNullOrWhiteSpace(text) ? null : text.Trim();
                 case Button button:
-                    return "[" + button.Text + "]";
+                    return "[" + ButtonText(button) + "]";
                 case Image image:
                     string file = FileName(image.Source);
                     return file == null ? null : "(" + file + ")";
@@ -96,6 +96,8 @@ namespace SelteTec.Host {
             if (label.FormattedText != null) return string.Concat(label.FormattedText.Spans.Select(s => s.Text));
             return label.Text;
         }
+
+        static string ButtonText(Button button) => string.IsNullOrEmpty(button.Text) ? FileName(button.ImageSource) : button.Text;
 
         static string FileName(ImageSource source) => (source as FileImageSource)?.File;
 
@@ -153,7 +155,7 @@ namespace SelteTec.Host {
                         return true;
                     }
                     foreach (var element in Elements(page)) {
-                        string own = element is Label label ? LabelText(label) : element is Button button ? button.Text : element is Image image ? FileName(image.Source) : element is TextCell textCell ? textCell.Text : null;
+                        string own = element is Label label ? LabelText(label) : element is Button button ? ButtonText(button) : element is Image image ? FileName(image.Source) : element is TextCell textCell ? textCell.Text : null;
                         if (Matches(own, text, exact) && Activate(element)) return true;
                     }
                 }
