@@ -1,6 +1,7 @@
 using System.Linq;
 using SelteTec.Host;
 using SelteTec.UI;
+using SelteTec.UI.Nav;
 using Xamarin.Forms;
 using Xunit;
 
@@ -44,11 +45,11 @@ namespace SelteTec.Tests {
         public string Open(string section) {
             Connected();
             Session.Do("menu");
-            string shown = Session.Do("tap " + section);
-            if (!shown.StartsWith("nothing to tap")) return shown;
             // The current section's menu row is disabled; another section is opened first.
-            Session.Do("tap " + (section == "Trending" ? "Diagnostics" : "Trending"));
-            Session.Do("menu");
+            if (!ScreenReader.Elements(RootPage.Instance.Master).OfType<NavButton>().Single(b => b.Title == section).IsEnabled) {
+                Session.Do("tap " + (section == "Trending" ? "Diagnostics" : "Trending"));
+                Session.Do("menu");
+            }
             return Session.Do("tap " + section);
         }
     }
