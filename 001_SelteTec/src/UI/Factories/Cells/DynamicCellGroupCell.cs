@@ -7,7 +7,7 @@ using Xamarin.Forms;
 namespace SelteTec.UI.Factories.Cells
 {
     /// <summary>
-    /// Cell carrying an on or off value for a group; the change handler takes no action.
+    /// Cell carrying an on or off value for a group; a change is sent like a switch's.
     /// </summary>
     public class DynamicCellGroupCell : DynamicCell
     {
@@ -22,6 +22,8 @@ namespace SelteTec.UI.Factories.Cells
 
         public void OnValueChanged(object sender, EventArgs args)
         {
+            this.Value = (sender as CellGroup.CellGroupView).Value;
+            this.SendControlCommand(this.Value.ToString().ToLower());
         }
 
         #endregion
