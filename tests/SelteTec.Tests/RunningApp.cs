@@ -41,6 +41,18 @@ namespace SelteTec.Tests {
             }
         }
 
+        /// <summary>
+        /// Runs on the app's main thread, as the app's own code does: what it starts there goes
+        /// on there, and no async work is left with the test's thread.
+        /// </summary>
+        public T OnMainThread<T>(System.Func<T> function) {
+            T result = default(T);
+            bool done = false;
+            Session.Loop.Post(_ => { result = function(); done = true; }, null);
+            Session.RunUntil(() => done);
+            return result;
+        }
+
         /// <summary>Opens a menu section on the connected unit and returns the page shown.</summary>
         public string Open(string section) {
             Connected();
