@@ -60,10 +60,17 @@ namespace SelteTec.Host {
                     return Answering(command, BundledPage((string)command["gt"] == "f" ? "tr_0_fast" : "tr_0_slow"));
                 case "get_tr_graph_data":
                     return GraphPoints(command);
+                case "next_page":
+                    // The Next buttons of the bundled pages name the page that follows as their control id.
+                    string next = (string)command["v"];
+                    return BundledPage(next) != null ? new JObject { ["c"] = c, ["pid"] = next, ["rc"] = 0 } : Refusal(c, next);
                 case "get_live_events":
                     return new JObject { ["c"] = c, ["pid"] = pid, ["rc"] = 0, ["el"] = new JArray() };
                 case "set_control":
-                    return new JObject { ["c"] = c, ["pid"] = pid, ["cid"] = command["cid"], ["rc"] = 0 };
+                    // As the app's own test unit does, only the EZ Setup save and profile load are
+                    // answered: a page takes any set_control answer as the result of one of those.
+                    string cid = (string)command["cid"];
+                    return cid == "save_ezconfig" || cid == "load_config_profile" ? new JObject { ["c"] = c, ["pid"] = pid, ["cid"] = cid, ["rc"] = 0 } : null;
                 case "manual_mode":
                 case "exited_page":
                 case "keep_alive":

@@ -9,8 +9,8 @@ using Xamarin.Forms;
 namespace SelteTec.Pages.EZSetup
 {
     /// <summary>
-    /// Analog input page reached on the remote setpoint path. These overrides record nothing in the
-    /// helper.
+    /// Analog input page reached on the remote setpoint path. These overrides record the choices in
+    /// the helper.
     /// </summary>
     public class SpaceHeatingAnalogInputPage : AnalogInputsBase
     {
@@ -20,15 +20,17 @@ namespace SelteTec.Pages.EZSetup
         }
 
         protected override void SaveInputDevice(JsonEZSetupAnalogInputDevice device) {
-
+            user.eZSetupHelper.SetSpaceHeatingInputDeviceID(device.id);
         }
 
         protected override void SaveSignalType(AnalogInputSignalType signalType)
         { 
+            user.eZSetupHelper.SetSpaceHeatingAnalogSignalType(signalType);
         }
 
         protected override void SaveGraphPointValues(XYChartPoint point1, XYChartPoint point2)
         {
+            user.eZSetupHelper.SetSpaceHeatingAnalogInputData(point1.X, point2.X, point1.Y, point2.Y);
         }
 
         /// <summary>

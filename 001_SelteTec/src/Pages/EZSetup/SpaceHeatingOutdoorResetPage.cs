@@ -123,6 +123,7 @@ namespace SelteTec.Pages.EZSetup
             XYChartPoint point1 = graph.point1;
             XYChartPoint point2 = graph.point2;
             XYChartPoint point3 = graph.point3;
+            user.eZSetupHelper.SetOutdoorAirTempResetData(point1.X, point2.X, point3.X, point2.Y, point1.Y);
         }
 
         void OnXYGraphTouchesEnded(object sender, EventArgs args)

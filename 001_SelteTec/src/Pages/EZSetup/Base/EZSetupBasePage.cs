@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using SelteTec.Classes.EZSetup;
 using SelteTec.Contracts.EZSetup;
 using SelteTec.Data.JsonObjects;
@@ -55,6 +56,12 @@ namespace SelteTec.Pages.EZSetup.Base
 				posStack.Opacity = .75;
 			}
 			StackLayout mainStack = GetMainScrollViewWithJson(json, posStack);
+			// A page with its own next step takes the Next button; the others keep the action
+			// their JSON gives it.
+			if (bottomButton != null && GetType().GetMethod(nameof(OnNextButtonPressed), BindingFlags.Instance | BindingFlags.NonPublic, null, Type.EmptyTypes, null).DeclaringType != typeof(EZSetupBasePage))
+			{
+				bottomButton.OnClicked += OnNextButtonPressed;
+			}
 			// The bottom (Next) button begins hidden; each page shows it once a valid choice
 			// exists.
 			if (bottomButton != null)

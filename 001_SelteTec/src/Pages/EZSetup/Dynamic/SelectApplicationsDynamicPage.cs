@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using SelteTec.Contracts.EZSetup;
 using SelteTec.Data.JsonObjects.EZSetup;
 using SelteTec.Data.JsonObjects.EZSetup.Base;
@@ -144,6 +145,7 @@ namespace SelteTec.Pages.EZSetup.Dynamic
 			}
 
 			user.SendJsonControlCommand(setApplicationsControlID, appValue);
+			user.eZSetupHelper.SetApplicationTypes(selectedItemIDs.Select(id => (BoilerApplicationType)id).ToList());
 
 			// The command is sent even when the selection is empty, but Next is hidden until at
 			// least one application is chosen.

@@ -69,6 +69,7 @@ namespace SelteTec.Pages.EZSetup.Dynamic
 				value = 0;
 			}
 
+			user.eZSetupHelper.SetConfigType(configType);
 			user.SendJsonControlCommand(deviceConfigControlID, value);
 		}
 	}
