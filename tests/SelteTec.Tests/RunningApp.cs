@@ -24,12 +24,16 @@ namespace SelteTec.Tests {
             StartMenu = Session.Screen.RenderPage(RootPage.Instance.Master);
         }
 
-        /// <summary>Closes every modal and, unless a live unit is current, connects to the stand-in unit.</summary>
-        public void Connected() {
+        public void CloseModals() {
             Session.Loop.Post(_ => {
                 while (Session.App.MainPage.Navigation.ModalStack.Count > 0) Session.App.MainPage.Navigation.PopModalAsync(false);
             }, null);
             Session.Run(100);
+        }
+
+        /// <summary>Closes every modal and, unless a live unit is current, connects to the stand-in unit.</summary>
+        public void Connected() {
+            CloseModals();
             if (Classes.User.Instance.currentUnit?.unitType != Contracts.UnitType.LiveUnit) {
                 Session.Do("menu");
                 Session.Do("tap Device List");

@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace SelteTec.Tests {
@@ -21,6 +22,15 @@ namespace SelteTec.Tests {
             Assert.DoesNotContain("Unit Status", app.StartMenu);
             Assert.DoesNotContain("Trending", app.StartMenu);
             Assert.DoesNotContain("Plant Overview", app.StartMenu);
+        }
+
+        [Fact]
+        public void OnAerMenuItemOpensThePortalAddress() {
+            int opened = app.Session.Platform.OpenedUris.Count;
+            app.CloseModals();
+            app.Session.Do("menu");
+            app.Session.Do("tap onAER");
+            Assert.Equal("https://portal.example/login", app.Session.Platform.OpenedUris.Skip(opened).Single().ToString());
         }
     }
 }
