@@ -41,6 +41,9 @@ namespace SelteTec.Host {
             Device = new UnitDevice(this);
         }
 
+        /// <summary>The link drops, as when the unit is switched off or goes out of range.</summary>
+        public void Disconnect() => Device.CancelConnection();
+
         /// <summary>The unit's answer to one command, or null where it gives none.</summary>
         public JObject Answer(JObject command) {
             string c = (string)command["c"];
@@ -165,7 +168,6 @@ namespace SelteTec.Host {
 
     public class UnitAdapter : IAdapter {
         readonly StandInUnit unit;
-        IDisposable scan;
 
         public UnitAdapter(StandInUnit unit) {
             this.unit = unit;

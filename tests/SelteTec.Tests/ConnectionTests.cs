@@ -31,6 +31,21 @@ namespace SelteTec.Tests {
             Assert.Contains("158°F", app.Open("Unit Status"));
         }
 
+        [Fact]
+        public void LostConnectionIsReportedAndTheUnitSectionsHidden() {
+            app.Open("Unit Status");
+            app.Session.Loop.Post(_ => app.Session.Unit.Disconnect(), null);
+            Assert.True(app.Session.RunUntil(() => app.Session.Platform.OpenAlert?.Title == "Lost Connection", 8000));
+            Assert.Null(User.Instance.currentUnit);
+            app.Session.Do("answer OK");
+            string menu = app.Session.Screen.RenderPage(UI.RootPage.Instance.Master);
+            Assert.Contains("Not Connected", menu);
+            Assert.DoesNotContain("Unit Status", menu);
+
+            app.Connected();
+            Assert.Equal(UnitType.LiveUnit, User.Instance.currentUnit.unitType);
+        }
+
         /// <summary>Takes what the reader hands on, in place of User.</summary>
         class Receiver : IJsonReaderReceiver {
             public List<string> Ready = new List<string>();
