@@ -173,9 +173,14 @@ namespace SelteTec.Host {
             this.unit = unit;
         }
 
+        readonly BehaviorSubject<AdapterStatus> status = new BehaviorSubject<AdapterStatus>(AdapterStatus.PoweredOn);
+
         public bool IsScanning { get; private set; }
 
-        public IObservable<AdapterStatus> WhenStatusChanged() => Observable.Return(AdapterStatus.PoweredOn);
+        /// <summary>The phone's Bluetooth is switched off or on.</summary>
+        public void SetStatus(AdapterStatus newStatus) => status.OnNext(newStatus);
+
+        public IObservable<AdapterStatus> WhenStatusChanged() => status;
 
         public IObservable<IScanResult> Scan() {
             IsScanning = true;

@@ -46,6 +46,18 @@ namespace SelteTec.Tests {
             Assert.Equal(UnitType.LiveUnit, User.Instance.currentUnit.unitType);
         }
 
+        [Fact]
+        public void DeviceListReportsBluetoothSwitchedOffAndTheLinkWhenOn() {
+            app.Connected();
+            app.Session.Do("menu");
+            Assert.Contains("Currently connected to", app.Session.Do("tap Device List"));
+            app.Session.Loop.Post(_ => app.Session.Unit.Adapter.SetStatus(Plugin.BluetoothLE.AdapterStatus.PoweredOff), null);
+            Assert.Contains("Turn on Bluetooth on this device.", app.Session.Do("show"));
+            app.Session.Loop.Post(_ => app.Session.Unit.Adapter.SetStatus(Plugin.BluetoothLE.AdapterStatus.PoweredOn), null);
+            Assert.Contains(app.Session.Unit.Name, app.Session.Do("show"));
+            app.CloseModals();
+        }
+
         /// <summary>Takes what the reader hands on, in place of User.</summary>
         class Receiver : IJsonReaderReceiver {
             public List<string> Ready = new List<string>();
