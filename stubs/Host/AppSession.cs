@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using Plugin.BluetoothLE;
 using SelteTec.DependencyServices;
 using SelteTec.Platform;
@@ -49,12 +48,15 @@ namespace SelteTec.Host {
         public string Do(string command) {
             string error = null;
             Loop.Post(_ => error = Execute(command), null);
-            int wait = SettleMilliseconds;
-            var parts = command.Trim().Split(new[] { ' ' }, 2);
-            if (parts[0] == "wait" && parts.Length > 1) int.TryParse(parts[1], out wait);
-            Run(wait);
+            Run(SettleTime(command));
             SyncAppearing();
             return (error != null ? error + "\n" : "") + Screen.Render(Platform);
+        }
+
+        /// <summary>How long to let the app run after a command: a wait's own time, else the settle time.</summary>
+        public int SettleTime(string command) {
+            var parts = command.Trim().Split(new[] { ' ' }, 2);
+            return parts[0] == "wait" && parts.Length > 1 && int.TryParse(parts[1], out int wait) ? wait : SettleMilliseconds;
         }
 
         /// <summary>Runs one command; returns an error text, or null.</summary>

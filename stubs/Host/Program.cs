@@ -2,7 +2,6 @@
 // standard input, one per line (see the README).
 using System;
 using System.Threading;
-using Xamarin.Forms;
 
 namespace SelteTec.Host {
     public static class Program {
@@ -26,9 +25,7 @@ namespace SelteTec.Host {
                     Console.WriteLine("> " + command);
                     string error = session.Loop.Invoke(() => session.Execute(command));
                     if (error != null) Console.WriteLine(error);
-                    int wait = session.SettleMilliseconds;
-                    if (command.StartsWith("wait ")) int.TryParse(command.Substring(5), out wait);
-                    Thread.Sleep(wait);
+                    Thread.Sleep(session.SettleTime(command));
                     Console.Write(session.Loop.Invoke(() => { session.SyncAppearing(); return session.Screen.Render(session.Platform); }));
                 }
                 quit = true;

@@ -1,10 +1,8 @@
 // Reads the visible page as a person would see it (titles, labels, buttons, images, entries,
 // pickers, switches, list cells) and finds what a typed command names on it.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using SelteTec.Platform;
 using SelteTec.UI;
@@ -84,8 +82,6 @@ namespace SelteTec.Host {
                     return "date: " + date.Date.ToString(date.Format ?? "d");
                 case TimePicker time:
                     return "time: " + time.Time;
-                case TextCell cell:
-                    return "- " + cell.Text + (string.IsNullOrEmpty(cell.Detail) ? "" : " / " + cell.Detail);
                 case Cell _:
                     return "-";
             }
@@ -117,9 +113,6 @@ namespace SelteTec.Host {
                     break;
                 case ListView list:
                     foreach (var cell in Cells(list)) yield return cell;
-                    break;
-                case TableView table:
-                    foreach (var section in table.Root) foreach (var cell in section) yield return cell;
                     break;
                 case ViewCell viewCell:
                     if (viewCell.View != null) yield return viewCell.View;
@@ -155,7 +148,7 @@ namespace SelteTec.Host {
                         return true;
                     }
                     foreach (var element in Elements(page)) {
-                        string own = element is Label label ? LabelText(label) : element is Button button ? ButtonText(button) : element is Image image ? FileName(image.Source) : element is TextCell textCell ? textCell.Text : null;
+                        string own = element is Label label ? LabelText(label) : element is Button button ? ButtonText(button) : element is Image image ? FileName(image.Source) : null;
                         if (Matches(own, text, exact) && Activate(element)) return true;
                     }
                 }
@@ -184,12 +177,8 @@ namespace SelteTec.Host {
                         return true;
                     }
                 }
-                if (current is Cell cell) {
-                    if (cell.Parent is ListView list) {
-                        list.NotifyRowTapped(list.TemplatedItems.IndexOf(cell), cell);
-                        return true;
-                    }
-                    typeof(Cell).GetMethod("OnTapped", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(cell, null);
+                if (current is Cell cell && cell.Parent is ListView list) {
+                    list.NotifyRowTapped(list.TemplatedItems.IndexOf(cell), cell);
                     return true;
                 }
             }

@@ -10,7 +10,6 @@ using System.Linq;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using Plugin.BluetoothLE;
@@ -33,8 +32,6 @@ namespace SelteTec.Host {
 
         /// <summary>The largest packet the unit sends: the MTU the app asked for.</summary>
         public int Mtu { get; internal set; } = 20;
-
-        readonly Random random = new Random();
 
         public StandInUnit() {
             Adapter = new UnitAdapter(this);
@@ -85,19 +82,22 @@ namespace SelteTec.Host {
 
         int pointClock;
 
+        /// <summary>The graph options of the bundled trending pages by id, read once.</summary>
+        readonly Lazy<Dictionary<string, JToken>> graphOptions = new Lazy<Dictionary<string, JToken>>(() =>
+            new[] { "tr_0_fast", "tr_0_slow", "tr_11", "tr_12" }
+                .SelectMany(id => (JArray)BundledPage(id)?[id.StartsWith("tr_0") ? "gl" : "go"] ?? new JArray())
+                .GroupBy(o => (string)o["id"]).ToDictionary(g => g.Key, g => g.First()));
+
         /// <summary>
         /// Points for the graphs asked for (gid1..gid4), each inside the range its bundled option
         /// gives, moving from call to call: a history of 30 points on the first call, then 3.
         /// </summary>
         JObject GraphPoints(JObject command) {
-            var ranges = new[] { "tr_0_fast", "tr_0_slow", "tr_11", "tr_12" }
-                .SelectMany(id => (JArray)BundledPage(id)?[id.StartsWith("tr_0") ? "gl" : "go"] ?? new JArray())
-                .GroupBy(o => (string)o["id"]).ToDictionary(g => g.Key, g => g.First());
             int count = Math.Min((string)command["ifc"] == "true" ? 30 : 3, Math.Max(1, (int?)command["pc"] ?? 1) - 1);
             var sets = new JArray();
             for (int g = 1; g <= 4; g++) {
                 string gid = (string)command["gid" + g];
-                if (gid == null || !ranges.TryGetValue(gid, out var option)) continue;
+                if (gid == null || !graphOptions.Value.TryGetValue(gid, out var option)) continue;
                 double min = (double)option["min"], max = (double)option["max"];
                 var points = new JArray();
                 for (int i = 0; i < count; i++) {

@@ -14,8 +14,6 @@ using Xamarin.Forms.Internals;
 
 namespace SelteTec.Platform {
     public class HeadlessPlatform : IPlatformServices {
-        public static HeadlessPlatform Current { get; private set; }
-
         public MainLoop Loop { get; } = new MainLoop();
 
         /// <summary>Addresses given to Device.OpenUri, in order.</summary>
@@ -29,7 +27,6 @@ namespace SelteTec.Platform {
 
         public static HeadlessPlatform Install() {
             var platform = new HeadlessPlatform();
-            Current = platform;
             Device.PlatformServices = platform;
             Device.SetIdiom(TargetIdiom.Phone);
             DependencyService.Register<ISystemResourcesProvider, SystemResources>();
