@@ -44,6 +44,56 @@ namespace SelteTec.Tests {
             Assert.Empty(app.Session.App.MainPage.Navigation.ModalStack);
         }
 
+        /// <summary>Starts a new configuration and runs the given host commands, each of which must find what it names.</summary>
+        JToken SaveAfter(params string[] commands) {
+            app.Open("EZ Setup");
+            app.Session.Do("tap Proceed");
+            app.Session.Do("answer Continue");
+            foreach (var command in commands) {
+                Assert.DoesNotContain("nothing to", app.Session.Do(command));
+            }
+            Assert.StartsWith("== Setup Complete", app.Session.Do("tap Next"));
+            app.Session.Do("tap Done");
+            Assert.Empty(app.Session.App.MainPage.Navigation.ModalStack);
+            var save = app.Session.Unit.Commands.Last(c => (string)c["c"] == "set_control");
+            Assert.Equal("save_ezconfig", (string)save["cid"]);
+            return save;
+        }
+
+        [Fact]
+        public void HotWaterGoesThroughItsPagesAndThePriorityPagesToTheSave() {
+            var save = SaveAfter("tap Multi-Unit", "tap Next", "tap Manager", "tap Next", "tap Next", "tap Next", "tap No, Set Up New",
+                "tap Space Heating", "tap Domestic Hot Water", "tap Next", "tap Next", "tap Next",
+                "tap Constant Setpoint", "tap Next", "type 1 150", "tap Next",
+                "tap Next", "pick 1 4 Port Tank", "tap Next", "tap Next");
+            // A four-port tank leads through its own settings pages, and the last of them saves.
+            Assert.Equal("ez_4111", (string)save["pid"]);
+            Assert.Equal(new[] { "dhw", "csp", "150" }, new[] { "ak", "om", "t" }.Select(k => (string)save["v"]["ba"][1][k]));
+        }
+
+        [Fact]
+        public void OtherWithAnAnalogSetpointSavesThePickedInputDevice() {
+            var save = SaveAfter("tap Stand Alone", "tap Next", "tap Manager", "tap Next", "tap Next", "tap Next", "tap No, Set Up New",
+                "tap Space Heating", "tap Other", "tap Next", "tap Next", "tap Next",
+                "tap Remote Setpoint", "tap Next", "tap Analog", "tap Next", "pick 1 Analog In 2");
+            Assert.Equal(new[] { "o", "rs", "a", "ai2" }, new[] { "ak", "om", "sk", "idid" }.Select(k => (string)save["v"]["ba"][1][k]));
+        }
+
+        [Fact]
+        public void DynamicProfileLoadRunsToItsStatusPageAndCloses() {
+            app.Open("EZ Setup");
+            app.Session.Do("tap Proceed");
+            app.Session.Do("answer Continue");
+            foreach (var step in new[] { "Stand Alone", "Next", "Manager", "Next", "Next", "Next", "Yes, Load a Profile", "USB Drive", "Next", "Profile B", "Next", "Load Profile" }) {
+                Assert.DoesNotContain("nothing to tap", app.Session.Do("tap " + step));
+            }
+            Assert.StartsWith("== Profile Loaded", app.Session.Do("show"));
+            Assert.Equal(new[] { "ezd_21", "ezd_211", "ezd_2111", "ezd_21111" },
+                app.Session.Unit.Commands.Where(c => (string)c["c"] == "next_page").Select(c => (string)c["v"]).TakeLast(4));
+            app.Session.Do("tap Done");
+            Assert.Empty(app.Session.App.MainPage.Navigation.ModalStack);
+        }
+
         [Fact]
         public void ProfileLoadSendsTheProfileAndShowsUploadComplete() {
             app.Connected();

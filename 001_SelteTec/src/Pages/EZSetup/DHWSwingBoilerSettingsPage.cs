@@ -295,6 +295,13 @@ namespace SelteTec.Pages.EZSetup
             Trace("Next pressed: " + helper.spaceHeatingSwingValueAddress + " : " + helper.dhwSwingValueAddress + " : " + helper.defaultSwingBoilerLoadType);
             Trace("more..: " + helper.dhwPumpAddress + " : " + helper.pumpControlType);
 
+            // A four-port tank has its own settings pages, and the last of them saves.
+            if (helper.tankType == TankType.FourPortTank)
+            {
+                Navigation.PushAsync(new FourTankSettingsPage());
+                return;
+            }
+
             SaveEZConfigDataToUnit();
         }
     }

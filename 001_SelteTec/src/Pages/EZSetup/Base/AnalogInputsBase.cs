@@ -145,6 +145,7 @@ namespace SelteTec.Pages.EZSetup.Base
 		{
 			int selectedIndex = (sender as Picker).SelectedIndex;
 			JsonEZSetupAnalogInputDevice device = inputDevices [selectedIndex];
+			SaveInputDevice(device);
 			user.SendJsonControlCommand(inputDeviceControlID, device.id);
 		}
 
