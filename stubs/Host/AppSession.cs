@@ -124,8 +124,9 @@ namespace SelteTec.Host {
         }
 
         /// <summary>
-        /// A renderer marks each page it shows as on the platform; until then a page keeps its
-        /// alerts to itself. Here every page in the app's stacks is marked.
+        /// A renderer marks each page and view it shows as on the platform; until then a page keeps
+        /// its alerts to itself and a layout does not size its views. Here every page in the app's
+        /// stacks is marked, with the views it shows.
         /// </summary>
         void EnablePlatform() {
             var pages = new List<Page> { App.MainPage };
@@ -134,8 +135,8 @@ namespace SelteTec.Host {
             foreach (var page in pages.ToList()) {
                 if (page is NavigationPage navigation) pages.AddRange(navigation.Pages);
             }
-            foreach (var page in pages) {
-                if (page != null && !page.IsPlatformEnabled) page.IsPlatformEnabled = true;
+            foreach (var element in pages.Where(page => page != null).SelectMany(ScreenReader.Elements).OfType<VisualElement>()) {
+                if (!element.IsPlatformEnabled) element.IsPlatformEnabled = true;
             }
         }
 

@@ -29,6 +29,7 @@ namespace SelteTec.Platform {
             var platform = new HeadlessPlatform();
             Device.PlatformServices = platform;
             Device.SetIdiom(TargetIdiom.Phone);
+            Device.Info = new PhoneScreen();
             DependencyService.Register<ISystemResourcesProvider, SystemResources>();
             DependencyService.Register<IDeserializer, MemoryDeserializer>();
             MessagingCenter.Subscribe<Page, AlertArguments>(platform, Page.AlertSignalName, (page, args) => {
@@ -135,6 +136,13 @@ namespace SelteTec.Platform {
                 enabled = false;
             }
         }
+    }
+
+    /// <summary>The phone-sized screen that the host lays pages out on.</summary>
+    public class PhoneScreen : DeviceInfo {
+        public override Size PixelScreenSize => new Size(1080, 1920);
+        public override Size ScaledScreenSize => new Size(360, 640);
+        public override double ScalingFactor => 3;
     }
 
     public class SystemResources : ISystemResourcesProvider {

@@ -1,6 +1,11 @@
+using System.Collections.Generic;
 using System.Linq;
 using SelteTec.Contracts;
 using SelteTec.Data.Readers;
+using SelteTec.DRANEDOR.Utils;
+using SelteTec.Host;
+using SelteTec.UI.UnitStatus;
+using Xamarin.Forms;
 using Xunit;
 
 namespace SelteTec.Tests {
@@ -43,11 +48,40 @@ namespace SelteTec.Tests {
             Assert.Contains(app.Session.Unit.Commands, c => (string)c["c"] == "get_event_history" && (string)c["erc"] == "20");
 
             string details = app.Session.Do("tap Low Gas Pressure");
-            Assert.Contains("10 : 12-11-26 09:14:03", details);
+            Assert.Contains("10 : 11-11-26 17:02:45", details);
             Assert.Contains("[SEND SERVICE FORM]", details);
             var request = app.Session.Unit.Commands.Last(c => (string)c["c"] == "get_page_data");
             Assert.Equal("us_121", (string)request["pid"]);
             Assert.Equal("10", (string)request["did"]);
+
+            // The details view places the fault's marker where the fault map puts it on the picture.
+            var fault = JsonFaultImageDataHelper.GetFaultData(UnitModelFamily.Benchmark2500_3000, 10);
+            var frame = Shown<SkiaSharpFrameView>().Single();
+            double size = ((View)frame.Parent).Width;
+            Assert.True(size > 0);
+            Assert.Equal(new[] { size * fault.StartX, size * fault.StartY, size * (fault.EndX - fault.StartX) },
+                new[] { frame.TranslationX, frame.TranslationY, frame.WidthRequest }, new ToleranceComparer());
+            Assert.Empty(Shown<SkiaSharpDotView>());
+
+            app.Session.Do("back");
+            app.Session.Do("tap Flame Loss During Run");
+            fault = JsonFaultImageDataHelper.GetFaultData(UnitModelFamily.Benchmark2500_3000, 8);
+            var dot = Shown<SkiaSharpDotView>().Single();
+            size = ((View)dot.Parent).Width;
+            // The dot's centre, half its 170 size from its corner, is on the fault.
+            Assert.Equal(new[] { size * fault.StartX, size * fault.StartY }, new[] { dot.TranslationX + 85, dot.TranslationY + 85 }, new ToleranceComparer());
+
+            app.Session.Do("back");
+            Assert.Contains("13 : 10-11-26 06:30:00", app.Session.Do("tap Unit Power Up"));
+            Assert.Empty(Shown<SkiaSharpDotView>());
+            Assert.Empty(Shown<SkiaSharpFrameView>());
+        }
+
+        IEnumerable<T> Shown<T>() => ScreenReader.Elements(app.Session.Screen.VisiblePage).OfType<EventDetailsView>().Single().Children.SelectMany(ScreenReader.Elements).OfType<T>();
+
+        class ToleranceComparer : IEqualityComparer<double> {
+            public bool Equals(double x, double y) => System.Math.Abs(x - y) < 0.01;
+            public int GetHashCode(double value) => 0;
         }
 
         [Fact]
