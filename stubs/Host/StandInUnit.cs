@@ -53,7 +53,9 @@ namespace SelteTec.Host {
                     };
                 case "get_page_data":
                     string did = (string)command["did"];
-                    return Answering(command, BundledPage(did != null ? pid + "_" + did : pid) ?? BundledPage(pid));
+                    string key = servedPages[pid ?? ""] = did != null ? pid + "_" + did : pid;
+                    if (!keptPages.TryGetValue(key, out var page)) keptPages[key] = page = BundledPage(key) ?? BundledPage(pid);
+                    return Answering(command, page);
                 case "get_event_history":
                     return Answering(command, BundledPage((string)command["ipel"] == "true" ? "po_2_list" : "us_12_list"));
                 case "get_tr_graph_info":
@@ -70,6 +72,7 @@ namespace SelteTec.Host {
                     // As the app's own test unit does, only the EZ Setup save and profile load are
                     // answered: a page takes any set_control answer as the result of one of those.
                     string cid = (string)command["cid"];
+                    if (servedPages.TryGetValue(pid ?? "", out var served) && keptPages[served] != null) Keep(keptPages[served], cid, command["v"]);
                     return cid == "save_ezconfig" || cid == "load_config_profile" ? new JObject { ["c"] = c, ["pid"] = pid, ["cid"] = cid, ["rc"] = 0 } : null;
                 case "manual_mode":
                 case "exited_page":
@@ -77,6 +80,40 @@ namespace SelteTec.Host {
                     return new JObject { ["c"] = c, ["pid"] = pid, ["rc"] = 0 };
                 default:
                     return Refusal(c, pid);
+            }
+        }
+
+        /// <summary>The pages as the unit keeps them, by page id and the device id where one was asked for.</summary>
+        readonly Dictionary<string, JObject> keptPages = new Dictionary<string, JObject>();
+        /// <summary>For each page id, the key of the page last served for it: the one that its controls set.</summary>
+        readonly Dictionary<string, string> servedPages = new Dictionary<string, string>();
+
+        /// <summary>The field that a page reads its own control's value from, where it is not the control id key without "cid".</summary>
+        static readonly Dictionary<string, string> PageControlFields = new Dictionary<string, string> {
+            ["spcid"] = "risp", ["socid"] = "riso", ["lcid"] = "lvl", ["rpcid"] = "prip", ["icid"] = "idid"
+        };
+
+        /// <summary>
+        /// The control with this id takes the value: a listed control, named by its "id", in "on" (a
+        /// switch) or "v"; a page's own control, named by a "...cid" key, in the field beside it that
+        /// the page reads. A control that the page does not hold changes nothing.
+        /// </summary>
+        static void Keep(JObject page, string cid, JToken value) {
+            foreach (var control in page.DescendantsAndSelf().OfType<JObject>().ToList()) {
+                if ((string)control["id"] == cid) Set(control, control["on"] != null ? "on" : "v", value);
+                foreach (var key in control.Properties().Where(p => p.Name.EndsWith("cid") && (string)p.Value == cid).Select(p => p.Name).ToList()) {
+                    Set(control, PageControlFields.TryGetValue(key, out var field) ? field : key.Substring(0, key.Length - 3), value);
+                }
+            }
+        }
+
+        /// <summary>A value is sent as text; a field that holds a number or a switch keeps it as one.</summary>
+        static void Set(JObject control, string field, JToken value) {
+            if (!(control[field] is JValue old) || value == null) return;
+            try {
+                control[field] = old.Type != JTokenType.String && value.Type == JTokenType.String ? JToken.Parse((string)value) : value;
+            } catch (Newtonsoft.Json.JsonReaderException) {
+                control[field] = value;
             }
         }
 

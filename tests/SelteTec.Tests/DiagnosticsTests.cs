@@ -45,6 +45,21 @@ namespace SelteTec.Tests {
         }
 
         [Fact]
+        public void ASwitchChangedOnAPollingPageKeepsItsValueAfterTheNextPoll() {
+            app.Open("Diagnostics");
+            app.Session.Do("tap Sub Systems");
+            Assert.Contains("switch 2: off", app.Session.Do("tap Ignition"));
+            app.Session.Do("toggle 2");
+            Assert.Equal(new[] { "c_igniter_solenoid", "true" }, new[] { (string)LastSent("set_control")["cid"], (string)LastSent("set_control")["v"] });
+            int sent = app.Session.Unit.Commands.Count;
+            string page = app.Session.Do("wait 4500");
+            Assert.Contains(app.Session.Unit.Commands.Skip(sent), c => (string)c["c"] == "get_page_data" && (string)c["pid"] == "di_43");
+            Assert.Contains("switch 2: on", page);
+            app.Session.Do("back");
+            app.Session.Do("back");
+        }
+
+        [Fact]
         public void RelayAnalogOutputAndProgrammedAutoRunSendTheirCommands() {
             app.Open("Diagnostics");
             app.Session.Do("tap Analog Outputs and Relays");
