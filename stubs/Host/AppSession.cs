@@ -146,7 +146,7 @@ namespace SelteTec.Host {
             var page = Screen?.VisiblePage;
             if (page == null) return;
             // A phone screen's size; laying out raises SizeChanged, on which some views draw.
-            if (page.Bounds.Width <= 0) page.Layout(new Rectangle(0, 0, 360, 640));
+            if (page.Bounds.Width <= 0) page.Layout(new Rectangle(Point.Zero, Device.Info.ScaledScreenSize));
             else page.ForceLayout();
             if (page == shownPage) return;
             shownPage?.SendDisappearing();

@@ -45,13 +45,18 @@ namespace SelteTec.Tests {
         }
 
         /// <summary>Starts a new configuration and runs the given host commands, each of which must find what it names.</summary>
-        JToken SaveAfter(params string[] commands) {
+        void StartNewConfiguration(params string[] commands) {
             app.Open("EZ Setup");
             app.Session.Do("tap Proceed");
             app.Session.Do("answer Continue");
             foreach (var command in commands) {
                 Assert.DoesNotContain("nothing to", app.Session.Do(command));
             }
+        }
+
+        /// <summary>Runs the commands of a new configuration, then its last Next, and returns the save it sent.</summary>
+        JToken SaveAfter(params string[] commands) {
+            StartNewConfiguration(commands);
             Assert.StartsWith("== Setup Complete", app.Session.Do("tap Next"));
             app.Session.Do("tap Done");
             Assert.Empty(app.Session.App.MainPage.Navigation.ModalStack);
@@ -81,12 +86,8 @@ namespace SelteTec.Tests {
 
         [Fact]
         public void DynamicProfileLoadRunsToItsStatusPageAndCloses() {
-            app.Open("EZ Setup");
-            app.Session.Do("tap Proceed");
-            app.Session.Do("answer Continue");
-            foreach (var step in new[] { "Stand Alone", "Next", "Manager", "Next", "Next", "Next", "Yes, Load a Profile", "USB Drive", "Next", "Profile B", "Next", "Load Profile" }) {
-                Assert.DoesNotContain("nothing to tap", app.Session.Do("tap " + step));
-            }
+            StartNewConfiguration(new[] { "Stand Alone", "Next", "Manager", "Next", "Next", "Next", "Yes, Load a Profile", "USB Drive", "Next", "Profile B", "Next", "Load Profile" }
+                .Select(step => "tap " + step).ToArray());
             Assert.StartsWith("== Profile Loaded", app.Session.Do("show"));
             Assert.Equal(new[] { "ezd_21", "ezd_211", "ezd_2111", "ezd_21111" },
                 app.Session.Unit.Commands.Where(c => (string)c["c"] == "next_page").Select(c => (string)c["v"]).TakeLast(4));
