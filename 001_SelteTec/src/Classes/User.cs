@@ -595,13 +595,13 @@ namespace SelteTec.Classes
 				// Remove pages until there's only two left - the OG Root Page and the first child page (useful for CE forms)
 				if (nav.NavigationStack.Count > 0)
 				{
-					if (nav.NavigationStack.Count > 1)
+					if (nav.NavigationStack.Count > 2)
 					{
-						// Pages are removed from index 0 until two remain. The loop body runs at
-						// least once when more than one page is present.
+						// Pages are removed just above the root until two remain, so the shown page is
+						// never removed. The loop body runs at least once when more than two are present.
 						do
 						{
-							var lastPage = nav.NavigationStack[0] as BasePage;
+							var lastPage = nav.NavigationStack[1] as BasePage;
 							nav.RemovePage(lastPage);
 						}
 						while (nav.NavigationStack.Count > 2);
