@@ -32,6 +32,7 @@ namespace SelteTec.Data.Readers
 
 		private int failedConnectionAttempts;
 		private string failedDeviceGUID;
+		private int connectionAttempt;
 
 		//Characteristics
 		/// <summary>
@@ -169,10 +170,14 @@ namespace SelteTec.Data.Readers
 		/// </summary>
 		private async void StartConnectionTimeout()
 		{
+			int attempt = ++connectionAttempt;
 			//Wait a minute for the connection process to finish
 			await Task.Delay(60000);
 			//If we havn't dismissed the cancellation token, timeout the connection process
-			CancelConnectionAttempt();
+			if (attempt == connectionAttempt)
+			{
+				CancelConnectionAttempt();
+			}
 		}
 
 		private void OnDeviceConnected(object sender, DeviceEventArgs args)
@@ -949,7 +954,7 @@ namespace SelteTec.Data.Readers
 				Device.BeginInvokeOnMainThread(async () =>
 				{
 					//Only disconnect if we're actually contected
-					if (connectedDevice.State == DeviceState.Connected)
+					if (connectedDevice != null && connectedDevice.State == DeviceState.Connected)
 					{
 						if (rn4678_NotifyCharacteristic != null)
 						{
@@ -959,7 +964,7 @@ namespace SelteTec.Data.Readers
 						}
 						rn4678_WriteCharacteristic = null;
 						await ble.Adapter.DisconnectDeviceAsync(connectedDevice);
-						connectedDevice.Dispose();
+						connectedDevice?.Dispose();
 						connectedDevice = null;
 					}
 					//If we're not connected, just make sure we null everything out
