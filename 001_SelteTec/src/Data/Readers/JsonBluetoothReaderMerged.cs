@@ -129,6 +129,10 @@ namespace SelteTec.Data.Readers
 				{
 					GetCharacteristics(device, service);
 				}
+			},
+			(e) =>
+			{
+				ShowErrorAndCleanup(e);
 			});
 		}
 
