@@ -55,6 +55,7 @@ namespace SelteTec.Data.Readers
 
             if( filename == null && jsonReceiver != null ){
                 jsonReceiver.OnJsonDataReadError(null);
+                return;
             }
 
             string path = GetPathForFile( filename );
