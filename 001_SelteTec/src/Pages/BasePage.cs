@@ -51,6 +51,7 @@ namespace SelteTec.Pages
 
 		private bool skipSingleRefreshPoll = false;
 		private bool pauseAllRefreshPolls = false;
+		private int refreshTimerGeneration = 0;
 
 		protected bool bypassConnectionMessages;	// Set by the JSON page.
 
@@ -194,6 +195,7 @@ namespace SelteTec.Pages
 			base.OnDisappearing();
 			// Clearing this makes any timer still pending stop without polling.
 			isOnStage = false;
+			refreshTimerGeneration++;
 
 			if (sendExitedJsonCommand)
 			{			
@@ -587,7 +589,8 @@ namespace SelteTec.Pages
 				Device.BeginInvokeOnMainThread(() => { scrollView.ScrollToAsync(0, oldScrollViewY, false); });
 			}
 
-			UpdateManualModeBannerVisibility();
+			if (user.currentUnit != null)
+				UpdateManualModeBannerVisibility();
 
 			// From here on, errors show as alerts instead of replacing the content.
 			pageContentLoaded = true;
@@ -905,7 +908,7 @@ namespace SelteTec.Pages
 		{
 			// If viewing the same page, done. Not sure what (child) or parent
 			// pages would be affected though.
-			if (popPageID.Equals(pageID))
+			if (popPageID != null && popPageID.Equals(pageID))
 				return;
 
 
@@ -914,6 +917,13 @@ namespace SelteTec.Pages
 			// If the stack is at its minimum, done.
 			if (stackSize == 1)
 				return;
+
+			// No target page given: go back one page.
+			if (popPageID == null)
+			{
+				Navigation.PopAsync(true);
+				return;
+			}
 
 			var pagesToPop = new List<BasePage>();
 
@@ -1040,7 +1050,8 @@ namespace SelteTec.Pages
 				// Device.StartTimer repeats only while the callback returns true;
 				// OnRefreshTimerFired always returns false, so each poll is one shot and the next
 				// is scheduled only when new data arrives or a skip or pause re-arms it.
-				Device.StartTimer(TimeSpan.FromSeconds(dataRefreshRate), OnRefreshTimerFired);
+				int generation = refreshTimerGeneration;
+				Device.StartTimer(TimeSpan.FromSeconds(dataRefreshRate), () => generation == refreshTimerGeneration && OnRefreshTimerFired());
 			}
 		}
 
