@@ -16,8 +16,7 @@ namespace SelteTec.Pages.Calibration
 
         /// <summary>
         /// The first payload builds the page. Later payloads rebuild the four views into the
-        /// fields, but those new views are never added to the page, so what is shown stays
-        /// unchanged.
+        /// fields and put them on the page in place of the previous views.
         /// </summary>
         protected override void OnJsonStringRecieved(string jsonString)
         {
@@ -36,10 +35,22 @@ namespace SelteTec.Pages.Calibration
             }
             else
             {
+                StackLayout mainStackLayout = (StackLayout)o2DisplayValueView.Parent;
+                int index = mainStackLayout.Children.IndexOf(o2DisplayValueView);
+                mainStackLayout.Children.Remove(o2DisplayValueView);
+                mainStackLayout.Children.Remove(o2OffsetSliderView);
+                mainStackLayout.Children.Remove(statusControlListView);
+                mainStackLayout.Children.Remove(bottomButtonView);
+
                 o2DisplayValueView = DisplayValueView(json.o2dvv);
                 o2OffsetSliderView = OffsetSliderView(json.o2osv);
                 statusControlListView = ControlList(json.scl);
                 bottomButtonView = ButtonView(json.acbbv);
+
+                mainStackLayout.Children.Insert(index, o2DisplayValueView);
+                mainStackLayout.Children.Insert(index + 1, o2OffsetSliderView);
+                mainStackLayout.Children.Insert(index + 2, statusControlListView);
+                mainStackLayout.Children.Insert(index + 3, bottomButtonView);
             }
         }
 
