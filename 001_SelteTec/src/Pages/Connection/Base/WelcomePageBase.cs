@@ -231,9 +231,8 @@ namespace SelteTec.Pages.Connection.Base
             if (Parent != null && isOnStage)
             {
                 photoIndex++;
-                // The index wraps after 3 whatever the list length, matching the three page dots:
-                // 0, 1, 2, 0. A photo list shorter than three would be indexed past its end.
-                if(photoIndex >= 3)
+                // The index wraps at the end of the photo list, e.g. 0, 1, 2, 0 for three photos.
+                if(photoIndex >= photoJPGList.Count)
                 {
                     photoIndex = 0;
                 }
