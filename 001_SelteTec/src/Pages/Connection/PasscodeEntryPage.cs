@@ -192,6 +192,11 @@ namespace SelteTec.Pages.Connection
 
         void OnSubmitButtonPressed(Object sender, EventArgs args)
         {
+            // The button is only hidden by opacity, so it can still be tapped before any digit.
+            if (string.IsNullOrEmpty(passCode))
+            {
+                return;
+            }
             SendPasscodeToDelegate();
         }
 
