@@ -139,7 +139,7 @@ namespace SelteTec.Pages.Connection
 
 			bleScanSub = CrossBleAdapter.Current.Scan().Subscribe(scanResult =>
 			{
-				AddDeviceToList(scanResult.Device);
+				Device.BeginInvokeOnMainThread(() => AddDeviceToList(scanResult.Device));
 			});
 
 			// timeout the scan in 5 seconds if we haven't connected
