@@ -40,6 +40,7 @@ namespace SelteTec.Pages.Connection
 
         IDisposable scanner;
         IList<IDevice> deviceList;
+        readonly object deviceListLock = new object();
         StackLayout deviceListView;
         Button scanButton;
         Button testButton;
@@ -221,20 +222,23 @@ namespace SelteTec.Pages.Connection
 			// is the device added.
 			var doesDeviceExist = true;
 
-			foreach (var currDevice in deviceList)
+			lock (deviceListLock)
 			{
-				if (currDevice.Uuid.Equals(device.Uuid))
+				foreach (var currDevice in deviceList)
 				{
-					doesDeviceExist = false;
-					break;
+					if (currDevice.Uuid.Equals(device.Uuid))
+					{
+						doesDeviceExist = false;
+						break;
+					}
 				}
-			}
 
-			if (doesDeviceExist)
-			{
-				deviceList.Add(device);
-				// Rebuilds every button for each new device, so the cost grows with the list size.
-				UpdateDeviceListView();
+				if (doesDeviceExist)
+				{
+					deviceList.Add(device);
+					// Rebuilds every button for each new device, so the cost grows with the list size.
+					UpdateDeviceListView();
+				}
 			}
 		}
 
@@ -250,7 +254,13 @@ namespace SelteTec.Pages.Connection
 				}
 				deviceListView.Children.Clear();
 
-				foreach (var device in deviceList)
+				List<IDevice> devices;
+				lock (deviceListLock)
+				{
+					devices = new List<IDevice>(deviceList);
+				}
+
+				foreach (var device in devices)
 				{
 					var deviceButton = new DeviceButton(device);
 					deviceButton.Pressed += OnDeviceButtonPressed;
@@ -273,7 +283,10 @@ namespace SelteTec.Pages.Connection
 				receivedUnitProperties = false;
 				ConnectToDevice(deviceButton.device); 
 			}
-			deviceList.Clear();
+			lock (deviceListLock)
+			{
+				deviceList.Clear();
+			}
 			UpdateDeviceListView();
 		}
 
