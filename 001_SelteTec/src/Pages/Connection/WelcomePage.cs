@@ -93,8 +93,9 @@ namespace SelteTec.Pages.Connection
 
                 button.Margin = new Thickness(0, 20, 0, 80);
 
-                // The button was already added at 547, so on tablets it is added a second time.
-                contentStack.Children.Add(button);
+                // The button was already added above, so it is only added here if it is missing.
+                if (!contentStack.Children.Contains(button))
+                    contentStack.Children.Add(button);
             }
             else
             {
