@@ -271,8 +271,8 @@ namespace SelteTec.Pages
             // A missing "l" reports a format error and leaves the page content unchanged.
             JsonDataListPage instance = JsonConvert.DeserializeObject<JsonDataListPage>(jsonString);
 
-			// Titles are dictionary keys, so two items with the same "t" throw on Add, and a null
-			// "t" throws as well.
+			// Titles are dictionary keys, so an item whose "t" repeats an earlier title is skipped,
+			// and a null "t" is stored as an empty title.
 			Dictionary<string, string> dataListItems = new Dictionary<string, string>();
 
 
@@ -286,7 +286,9 @@ namespace SelteTec.Pages
 			{
                 foreach (JsonDataListItem item in instance.l)
                 {
-                    dataListItems.Add(item.t, item.v);
+                    string title = item.t ?? "";
+                    if (!dataListItems.ContainsKey(title))
+                        dataListItems.Add(title, item.v);
                 }
 			}
 
