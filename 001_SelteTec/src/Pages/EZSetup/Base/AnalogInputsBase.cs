@@ -58,7 +58,7 @@ namespace SelteTec.Pages.EZSetup.Base
 				JsonEZSetupAnalogInputDevice device = inputDevices[i];
 				inputDeviceDictionary.Add(device.n, i);
 				// The device whose id matches idid, ignoring case, is preselected; with no match
-				// the first device is used. An empty idl leaves index 0 out of range at the end.
+				// the first device is used. An empty idl leaves no device to save at the end.
 				if (device.id.ToLower().Equals(json.idid.ToLower()))
 				{
 					selectedIndex = i;
@@ -132,7 +132,10 @@ namespace SelteTec.Pages.EZSetup.Base
 			XYChartPoint point2 = new XYChartPoint(xHigh, json.plh);
 			SaveGraphPointValues(point1, point2);
 			SaveSignalType(signalType);
-			SaveInputDevice(inputDevices [selectedIndex]);
+			if (inputDevices.Count > 0)
+			{
+				SaveInputDevice(inputDevices [selectedIndex]);
+			}
       	}
 
 		async void DrawChartAfterDelay(XYChartView chart)
