@@ -39,17 +39,16 @@ namespace SelteTec.Pages.EZSetup.Dynamic
 			bool domesticHotWaterSelected = false;
 			bool otherSelected = false;
 			// sa is a sum of flags: space heating 1, hot water 2, other 4, so 3 = SH+DHW, 5 =
-			// SH+other, 6 = DHW+other. The value 7 (all three) is not matched here, so it
-			// preselects nothing.
-			if (json.sa == 1 || json.sa == 3 || json.sa == 5)
+			// SH+other, 6 = DHW+other. The value 7 (all three) preselects every item.
+			if (json.sa == 1 || json.sa == 3 || json.sa == 5 || json.sa == 7)
 			{
 				spaceHeatingSelected = true;
 			}
-			if (json.sa == 2 || json.sa == 3 || json.sa == 6)
+			if (json.sa == 2 || json.sa == 3 || json.sa == 6 || json.sa == 7)
 			{
 				domesticHotWaterSelected = true;
 			}
-			if (json.sa == 4 || json.sa == 5 || json.sa == 6)
+			if (json.sa == 4 || json.sa == 5 || json.sa == 6 || json.sa == 7)
 			{
 				otherSelected = true;
 			}
