@@ -29,9 +29,12 @@ namespace SelteTec.Pages.EZSetup
             // The code is cleared every time the page appears, so a returning user starts from
             // empty.
             userCode = "";
-            // Runs before the JSON has built the dots, so digitImages must already exist by this
-            // point.
-            UpdateUserCodeDigitImages();
+            // May run before the JSON has built the dots, in which case digitImages is still null
+            // and the dots will start off once built.
+            if (digitImages != null)
+            {
+                UpdateUserCodeDigitImages();
+            }
             AddCloseButtonToolbarItem(false);
         }
 
