@@ -14,9 +14,9 @@ namespace SelteTec.Pages.ServiceForms.Base
 
 		public ServiceFormCell()
 		{  
-			// Disabled cells don't take taps on their own; row selection is handled by the
+			// Cells stay enabled so taps reach the ListView; row selection is handled by the
 			// ListView's ItemSelected.
-			IsEnabled = false;
+			IsEnabled = true;
 
 		
 			// Height matches the ListView RowHeight of 60.
