@@ -129,7 +129,7 @@ namespace SelteTec.Pages.Trending
             int selectedID = (sender as RadioSelectionListView).SelectedItemID;
             selectedGraphOption = graphOptions[selectedID];
 
-            if (selectedGraphOption != null && selectedGraphOption.ID.Equals(currentGraphID))
+            if (selectedGraphOption != null && selectedGraphOption.ID != null && selectedGraphOption.ID.Equals(currentGraphID))
             {
                 bottomButton.IsVisible = false;
             }
