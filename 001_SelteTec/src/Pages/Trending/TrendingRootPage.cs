@@ -51,6 +51,7 @@ namespace SelteTec.Pages.Trending
 
         ScrollView mainScrollView;
         bool skipLiveTimer;
+        int testRefreshLoopId;
 
 
         public TrendingRootPage() : base("Trending Root")
@@ -153,7 +154,7 @@ namespace SelteTec.Pages.Trending
 
         /// <summary>
         /// Builds up to four graphs from the setup reply; a graph slot stays null when the reply
-        /// lists fewer readings, but graphViews always holds four entries.
+        /// lists fewer readings, and graphViews holds only the graphs that were built.
         /// </summary>
         protected override void OnJsonTrendingGraphSetupInfoReceived(string jsonString)
         {
@@ -218,12 +219,16 @@ namespace SelteTec.Pages.Trending
                 graph4 = CreateTrendingGraph(gids[3], tids[0], "#85ba34", "#4a8a29");
             }
 
-            // The list keeps all four slots even if some are null, and later loops call members on
-            // each entry, so fewer than four readings in the reply would fail there.
-            graphViews = new List<TrendingGraph>
+            // The list holds only the graphs that were built, so later loops that call members on
+            // each entry never meet an empty slot.
+            graphViews = new List<TrendingGraph>();
+            foreach (TrendingGraph g in new[] { graph1, graph2, graph3, graph4 })
             {
-                graph1, graph2, graph3, graph4
-            };
+                if (g != null)
+                {
+                    graphViews.Add(g);
+                }
+            }
 
             // Buttons stay disabled until the first history download finishes, so the user cannot
             // change options while data is still loading.
@@ -233,8 +238,12 @@ namespace SelteTec.Pages.Trending
             {
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 Spacing = 0,
-                Children = { fastSlowSegView, graph1, graph2, graph3, graph4 }
+                Children = { fastSlowSegView }
             };
+            foreach (TrendingGraph g in graphViews)
+            {
+                mainGraphStack.Children.Add(g);
+            }
 
             if (graphType == GraphOptionType.SlowLogging)
             {
@@ -266,7 +275,7 @@ namespace SelteTec.Pages.Trending
         }
 
         /// <summary>
-        /// Live units request points for all four graphs; test units append generated values and
+        /// Live units request points for every graph; test units append generated values and
         /// loop on the timer.
         /// </summary>
         void UpdateGraphData()
@@ -281,10 +290,10 @@ namespace SelteTec.Pages.Trending
             if (user.currentUnit.unitType == UnitType.LiveUnit)
             {
                 var gids = new List<string>();
-                gids.Add(graph1.GraphID);
-                gids.Add(graph2.GraphID);
-                gids.Add(graph3.GraphID);
-                gids.Add(graph4.GraphID);
+                foreach (TrendingGraph g in graphViews)
+                {
+                    gids.Add(g.GraphID);
+                }
 
                 int timeID = 0;
                 // 132 points are requested per call; a reply with at least this many for any graph
@@ -333,7 +342,7 @@ namespace SelteTec.Pages.Trending
                 EnableGraphButtons();
 
                 refreshCounter++;
-                StartChartRefreshTimerHistorical();
+                StartTestRefreshTimer(++testRefreshLoopId);
 
             }
         }
@@ -413,6 +422,16 @@ namespace SelteTec.Pages.Trending
             }
             await Task.Delay(delay);
             UpdateGraphData();
+        }
+
+        // Only the most recently started test loop continues, and only while the page is on screen.
+        async void StartTestRefreshTimer(int loopId)
+        {
+            await Task.Delay(graphType == GraphOptionType.FastLogging ? 5000 : 10000);
+            if (loopId == testRefreshLoopId && isOnStage)
+            {
+                UpdateGraphData();
+            }
         }
 
         // For use when gathering live data
