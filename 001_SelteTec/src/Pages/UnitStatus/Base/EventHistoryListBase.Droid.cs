@@ -109,6 +109,7 @@ namespace SelteTec.Pages.UnitStatus.Base
             {
                 //Got them all
                 receivedInitialData = true;
+                receivedAllHistoricalEvents = true;
 
                 StartLiveEventTimer();
             }
