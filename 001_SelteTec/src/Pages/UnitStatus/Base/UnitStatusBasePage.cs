@@ -145,14 +145,14 @@ namespace SelteTec.Pages.UnitStatus.Base
 				SetLabelValue(inputFireRateLabel, jsonObj.ifr);
 				SetLabelValue(outputFireRateLabel, jsonObj.ofr);
 			}
-			// Every pipe is set to animate here. UpdatePipAnimationState skips pipes that were not
+			// Every pipe follows the payload's animate flag here. UpdatePipAnimationState skips pipes that were not
 			// created, such as intake, cool2 and exhaust in SmartPlate mode.
 			bool pipesAnimate = jsonObj.ap;
-			UpdatePipAnimationState(heatPipe, true);
-			UpdatePipAnimationState(intakePipe, true);
-			UpdatePipAnimationState(cool1Pipe, true);
-			UpdatePipAnimationState(cool2Pipe, true);
-			UpdatePipAnimationState(exhaustPipe, true);
+			UpdatePipAnimationState(heatPipe, pipesAnimate);
+			UpdatePipAnimationState(intakePipe, pipesAnimate);
+			UpdatePipAnimationState(cool1Pipe, pipesAnimate);
+			UpdatePipAnimationState(cool2Pipe, pipesAnimate);
+			UpdatePipAnimationState(exhaustPipe, pipesAnimate);
 
 
 			// With no upper inlet value, the upper inlet box and the cool1 pipe are hidden through
