@@ -54,10 +54,40 @@ namespace SelteTec.UI.Animations
          
             Animate = true;
             IgnorePixelScaling = false;
+        }
+
+        private bool timerRunning;
+
+        protected override void OnParentSet()
+        {
+            base.OnParentSet();
+            if (Parent != null)
+            {
+                StartFrameTimer();
+            }
+        }
+
+        private void StartFrameTimer()
+        {
+            if (timerRunning)
+            {
+                return;
+            }
+            timerRunning = true;
+            var weakView = new WeakReference<UnitPipeAnimationView>(this);
             // 0.01666… s is roughly 1/60 s. Returning true keeps the timer repeating.
             Device.StartTimer(TimeSpan.FromSeconds(0.01666666753590107), () =>
             {
-				InvalidateSurface();
+                if (!weakView.TryGetTarget(out var view))
+                {
+                    return false;
+                }
+                if (view.Parent == null)
+                {
+                    view.timerRunning = false;
+                    return false;
+                }
+				view.InvalidateSurface();
                 return true;
             });
         }
