@@ -3,12 +3,13 @@ using Xamarin.Forms;
 namespace SelteTec.UI {
     /// <summary>
     /// After each layout pass, the button's width request becomes the allocated width plus the
-    /// padding.
+    /// padding, unless the allocated width is the padded width already requested.
     /// </summary>
     public class ButtonWithPadding : Button
     {
         private bool _measured;
         private bool _self;
+        private double _padded = -1;
 
         private float padding = 20;
 
@@ -37,10 +38,14 @@ namespace SelteTec.UI {
             if (_measured)
             {
                 _measured = false;
-                _self = true;
-                // Setting WidthRequest starts a new layout pass; _self stops that pass from adding
-                // padding again. For example, 100 wide with 40 padding gives 140.
-                WidthRequest = width + padding;
+                if (width != _padded)
+                {
+                    _self = true;
+                    // Setting WidthRequest starts a new layout pass; _self stops that pass from adding
+                    // padding again. For example, 100 wide with 40 padding gives 140.
+                    WidthRequest = width + padding;
+                    _padded = WidthRequest;
+                }
             }
             else
             {
