@@ -57,7 +57,7 @@ namespace SelteTec.UI.Factories.DynamicViews
 
         public void OnButtonRequestsGoToPageID(string pageID, bool launchModal = false)
         {
-            LaunchPageWithID(pageID);
+            LaunchPageWithID(pageID, null, launchModal);
         }
       
         /// <summary>
