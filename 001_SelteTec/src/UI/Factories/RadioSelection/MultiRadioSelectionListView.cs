@@ -113,7 +113,7 @@ namespace SelteTec.UI.Factories.RadioSelection
                 Children.Add(currentCell);
                 Children.Add(CellFactory.CellDivider(false));
 
-                if (item.IsSelected && selectedCells.Count < SelectedItemsAllowed)
+                if (item.IsSelected && selectedCells.Count < Math.Max(1, SelectedItemsAllowed))
                 {
                     currentCell.Select();
                     selectedCells.Add(currentCell);
