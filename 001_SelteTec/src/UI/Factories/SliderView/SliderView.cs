@@ -146,6 +146,7 @@ namespace SelteTec.UI.Factories.SliderView
             slider.OnSliderTouchUp += OnSliderTouchUp;
             slider.OnSliderTouchDown += OnSliderTouchDown;
             Children.Add(slider);
+            Value = Math.Round(slider.Value, decimalPlaces);
 
             // Fills the label right away so it shows the initial value before any move.
             UpdateStringValueAndLabel();
@@ -257,8 +258,16 @@ namespace SelteTec.UI.Factories.SliderView
         {
             sliderMin = min;
             sliderMax = max;
-            slider.Maximum = max;
-            slider.Minimum = min;
+            if (max < slider.Minimum)
+            {
+                slider.Minimum = min;
+                slider.Maximum = max;
+            }
+            else
+            {
+                slider.Maximum = max;
+                slider.Minimum = min;
+            }
             UpdateStringValueAndLabel();
         }
 
