@@ -47,8 +47,7 @@ namespace SelteTec.UI.Graphs
 		}
 
 		/// <summary>
-		/// Over 60 minutes the labels switch to whole hours; e.g. 120 gives 0, 0, 1, 2 hr because
-		/// integer division runs before multiplying.
+		/// Over 60 minutes the labels switch to hours; e.g. 120 gives 0, 0.7, 1.3, 2 hr.
 		/// </summary>
 		public void UpdateLabelsWithMax(int maxMinutes)
 		{
@@ -81,15 +80,15 @@ namespace SelteTec.UI.Graphs
 		}
 
 		/// <summary>
-		/// Integer division: max 10 gives steps of 3, so 0, 3, 6, 9 min.
+		/// Equal thirds of max: max 10 gives 0, 3.3, 6.7, 10 min.
 		/// </summary>
 		private void AddTimeTextToLabel(Label label, int max, int index, bool isHours)
 		{
-			int unit = max / 3 * index;
-			string text = unit + " min";
+			double unit = max * index / 3.0;
+			string text = unit.ToString("0.#") + " min";
 			if (isHours)
 			{
-				text = unit + " hr";
+				text = unit.ToString("0.#") + " hr";
 			}
 			label.Text = text;
 		}
