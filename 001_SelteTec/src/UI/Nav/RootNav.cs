@@ -179,7 +179,7 @@ namespace SelteTec.UI.Nav
         {
 			var stack = new StackLayout
 			{
-		                Orientation = StackOrientation.Horizontal,
+		                Orientation = StackOrientation.Vertical,
 		                BackgroundColor = Colors.navMiddleGrey,
 		                Padding = new Thickness(0,0,0,20),
 		                Spacing = 0,
@@ -317,7 +317,7 @@ namespace SelteTec.UI.Nav
         {
             var stack = new StackLayout
             {
-                Orientation = StackOrientation.Horizontal,
+                Orientation = StackOrientation.Vertical,
 				Padding = new Thickness(0, 0, 0, 60),
 				Spacing = 0,
             };
@@ -339,12 +339,6 @@ namespace SelteTec.UI.Nav
             stack.Children.Add(serviceFormsButton);
 
             onAERButton = new NavButton("onAER", NavCommand.OnAER, OnButtonTapped);
-            stack.Children.Add(onAERButton);
-
-            stack.Children.Add(plantOverviewButton);
-            stack.Children.Add(deviceListButton);
-
-            stack.Children.Add(serviceFormsButton);
             stack.Children.Add(onAERButton);
 
             return stack;
