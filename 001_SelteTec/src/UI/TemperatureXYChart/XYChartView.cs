@@ -111,13 +111,16 @@ namespace SelteTec.UI.TemperatureXYChart
 
         public void SetXYPoints(int x1, int y1, int x2, int y2)
         {
+            points.Remove(point1);
+            points.Remove(point2);
+
             point1 = new XYChartPoint(x1, y1);
             point2 = new XYChartPoint(x2, y2);
 
-            // Each call appends to points without clearing it, so calling this again leaves the
-            // earlier points in the hit test list ahead of the new ones.
-            points.Add(point1);
-            points.Add(point2);
+            // Earlier points 1 and 2 are replaced in the hit test list; the new ones go first,
+            // ahead of any third line.
+            points.Insert(0, point1);
+            points.Insert(1, point2);
         }
 
         public void SetAndActivateThirdLine(int x3, int x3deadband)
