@@ -38,7 +38,7 @@ namespace SelteTec.Droid.CustomRenderers.UI
                 Control.SetBackground(gd);
                 // Setting the raw input type keeps the keyboard from showing suggestions without
                 // changing how the text is displayed.
-                Control.SetRawInputType(InputTypes.TextFlagNoSuggestions);
+                Control.SetRawInputType(Control.InputType | InputTypes.TextFlagNoSuggestions);
                 Control.SetHintTextColor(Android.Content.Res.ColorStateList.ValueOf(Android.Graphics.Color.White));
 
                 // Maps the Forms alignment onto gravity; any value other than Start or Center
@@ -57,10 +57,17 @@ namespace SelteTec.Droid.CustomRenderers.UI
                 }
 
                 // The cursor drawable has no public setter on older APIs, so the private TextView
-                // field is written through JNI by its name and int signature.
-                IntPtr textViewClass = JNIEnv.FindClass(typeof(TextView));
-                IntPtr mCursorDrawableResId = JNIEnv.GetFieldID(textViewClass, "mCursorDrawableRes", "I");
-                JNIEnv.SetField(Control.Handle, mCursorDrawableResId, 2130837574);
+                // field is written through JNI by its name and int signature. Where the field is
+                // blocked or absent, the default cursor is kept.
+                try
+                {
+                    IntPtr textViewClass = JNIEnv.FindClass(typeof(TextView));
+                    IntPtr mCursorDrawableResId = JNIEnv.GetFieldID(textViewClass, "mCursorDrawableRes", "I");
+                    JNIEnv.SetField(Control.Handle, mCursorDrawableResId, 2130837574);
+                }
+                catch (Java.Lang.Throwable)
+                {
+                }
 
             }
 
