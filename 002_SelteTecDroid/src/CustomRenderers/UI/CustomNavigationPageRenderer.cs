@@ -60,9 +60,10 @@ namespace SelteTec.Droid.CustomRenderers.UI
         {
             base.OnLayout(changed, l, t, r, b);
 
-            // Looks the toolbar up by a fixed resource id; if that id does not match, FindViewById
-            // returns null and the loop throws.
-            Toolbar toolbar = (Toolbar)this.FindViewById(2131230919);
+            // Uses the toolbar captured in OnViewAdded; nothing to centre until it has been added.
+            Toolbar toolbar = _toolbar;
+            if (toolbar == null)
+                return;
 
             for (int i = 0; i < toolbar.ChildCount; i++)
             {
