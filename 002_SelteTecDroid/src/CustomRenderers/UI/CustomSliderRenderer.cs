@@ -22,6 +22,8 @@ namespace SelteTec.Droid.CustomRenderers.UI
     /// </summary>
     public class CustomSliderRenderer : SliderRenderer
     {
+        private SeekBar hookedSeekBar;
+
         public CustomSliderRenderer(Context context) : base(context)
         {
             
@@ -47,16 +49,16 @@ namespace SelteTec.Droid.CustomRenderers.UI
         }
 
         /// <summary>
-        /// Handlers are added on every layout pass, so each touch raises the shared events once per
-        /// layout that has run.
+        /// Handlers are added once per seek bar, so each touch raises the shared events once.
         /// </summary>
         protected override void OnLayout(bool changed, int l, int t, int r, int b)
         {
             base.OnLayout(changed, l, t, r, b);
             SelteTec.UI.CustomRenderers.CustomSlider customSlider = (SelteTec.UI.CustomRenderers.CustomSlider)Element;
 
-            if (Control != null) {
+            if (Control != null && Control != hookedSeekBar) {
                 var seekBar = Control as SeekBar;
+                hookedSeekBar = seekBar;
                 seekBar.StopTrackingTouch += (sender, args) =>
                 {
                     customSlider.RaiseSliderTouchUpEvent();
