@@ -28,9 +28,11 @@ namespace SelteTec.Pages
 
             foreach (var item in dataListObject.l)
             {
-                // Dictionary.Add throws on a duplicate or null title. A null l list throws in the
-                // foreach.
-                valuesDict.Add(item.t, item.v);
+                // An item whose title repeats an earlier one is skipped, and a null title is stored
+                // as an empty one. A null l list throws in the foreach.
+                string title = item.t ?? "";
+                if (!valuesDict.ContainsKey(title))
+                    valuesDict.Add(title, item.v);
             }
 
             StackLayout dataList = ListFactory.DataList(valuesDict);

@@ -31,13 +31,15 @@ namespace SelteTec.Pages
 
 
             Dictionary<string, string> dataListItems = new Dictionary<string, string>();
-            // Assumes "l" is present and its titles are unique; a duplicate or null title throws
-            // on Add.
+            // Assumes "l" is present. An item whose title repeats an earlier one is skipped, and a
+            // null title is stored as an empty one.
             foreach (JsonDataListItem item in json.l)
             {
                 Trace("In loop: T " + item.t);
                 Trace("In loop: V " + item.v);
-                dataListItems.Add(item.t, item.v);
+                string title = item.t ?? "";
+                if (!dataListItems.ContainsKey(title))
+                    dataListItems.Add(title, item.v);
             }
 
 

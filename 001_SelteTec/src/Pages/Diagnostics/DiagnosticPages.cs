@@ -228,10 +228,11 @@ namespace SelteTec.Pages.Diagnostics
 			var dataDict = new Dictionary<string, string>();
             foreach (JsonDataListItem listItem in json.l)
             {
-				// Dictionary.Add throws on a repeated title, so each item in json.l must have a
-				// distinct t; a duplicate aborts the rest of this refresh after the list was
-				// cleared.
-				dataDict.Add(listItem.t, listItem.v);
+				// An item whose t repeats an earlier title is skipped, and a null t is stored as
+				// an empty title.
+				string title = listItem.t ?? "";
+				if (!dataDict.ContainsKey(title))
+					dataDict.Add(title, listItem.v);
 			}
 			var dataList = SelteTec.UI.Factories.ListFactory.DataList(dataDict);
 			dataListStackContainer.Children.Add(dataList);

@@ -731,10 +731,11 @@ namespace SelteTec.UI.Factories
                     Dictionary<string, string> dataListDict = new Dictionary<string, string>();
                     foreach (var each in dataListPage.l)
                     {
-                        // Dictionary.Add throws on a duplicate title, so two data-list entries
-                        // sharing "t" send the whole item to the catch block and show the
-                        // placeholder instead of the list.
-                        dataListDict.Add(each.t, each.v);
+                        // An entry whose "t" repeats an earlier one is skipped, and a null "t"
+                        // is stored as an empty title.
+                        string title = each.t ?? "";
+                        if (!dataListDict.ContainsKey(title))
+                            dataListDict.Add(title, each.v);
                     }
                     return ListFactory.DataList(dataListDict);
                 }
