@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using SelteTec.Classes;
 using SelteTec.Contracts;
@@ -28,15 +29,28 @@ namespace SelteTec.Tests {
             string menu = app.Session.Screen.RenderPage(UI.RootPage.Instance.Master);
             Assert.Contains("Benchmark 4000", menu);
             Assert.Contains("Plant Overview", menu);
+            // The sections and the links below them stand one under another.
+            var buttons = app.OnMainThread(() => {
+                UI.RootPage.Instance.Master.Layout(new Xamarin.Forms.Rectangle(0, 0, 360, 640));
+                return Host.ScreenReader.Elements(UI.RootPage.Instance.Master).OfType<UI.Nav.NavButton>().ToDictionary(b => b.Title, b => b.Bounds);
+            });
+            Assert.True(buttons["Trending"].Y > buttons["Unit Status"].Y);
+            Assert.True(buttons["Device List"].Y > buttons["Plant Overview"].Y);
             Assert.Contains("158°F", app.Open("Unit Status"));
         }
 
         [Fact]
         public void LostConnectionIsReportedAndTheUnitSectionsHidden() {
-            app.Open("Unit Status");
+            app.Open("Diagnostics");
+            app.Session.Do("tap Sub Systems");
+            app.Session.Do("tap Ignition");
+            var section = (Xamarin.Forms.NavigationPage)UI.RootPage.Instance.Detail;
+            var shown = new[] { section.RootPage, section.CurrentPage }.Cast<Pages.BasePage>().Select(page => page.pageID).ToArray();
             app.Session.Loop.Post(_ => app.Session.Unit.Disconnect(), null);
             Assert.True(app.Session.RunUntil(() => app.Session.Platform.OpenAlert?.Title == "Lost Connection", 8000));
             Assert.Null(User.Instance.currentUnit);
+            // The pages between the section's root and the shown page are taken away.
+            Assert.Equal(shown, section.Navigation.NavigationStack.Cast<Pages.BasePage>().Select(page => page.pageID));
             app.Session.Do("answer OK");
             string menu = app.Session.Screen.RenderPage(UI.RootPage.Instance.Master);
             Assert.Contains("Not Connected", menu);

@@ -26,6 +26,10 @@ namespace SelteTec.Tests {
             Assert.StartsWith("== Unit 2", unit);
             Assert.Contains("Low Gas Pressure", unit);
             Assert.Contains("Benchmark 2500", unit);
+            // Unit 2 is on standby: its pipes show no flow.
+            var pipes = Host.ScreenReader.Elements(app.Session.Screen.VisiblePage).OfType<UI.Animations.UnitPipeAnimationView>().ToList();
+            Assert.NotEmpty(pipes);
+            Assert.All(pipes, pipe => Assert.False(pipe.Animate));
             var request = app.Session.Unit.Commands.Last(c => (string)c["c"] == "get_page_data");
             Assert.Equal(new[] { "po_1", "2" }, new[] { (string)request["pid"], (string)request["did"] });
             app.Session.Do("back");

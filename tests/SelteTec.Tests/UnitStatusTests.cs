@@ -33,6 +33,10 @@ namespace SelteTec.Tests {
             Assert.Contains("Ignition Cycles", statistics);
             Assert.Contains("3310", statistics);
             app.Session.Do("back");
+            // Back before the next poll was due, the page still polls once an interval.
+            requests = PageRequests("us_0");
+            app.Session.Run(8000);
+            Assert.InRange(PageRequests("us_0") - requests, 3, 5);
             Assert.Contains("Air / Fuel Ratio Trim Values", app.Session.Do("tap AERtrim"));
             app.Session.Do("back");
             Assert.Contains("Purge Timer", app.Session.Do("tap Ignition Sequence"));
@@ -53,6 +57,7 @@ namespace SelteTec.Tests {
             var request = app.Session.Unit.Commands.Last(c => (string)c["c"] == "get_page_data");
             Assert.Equal("us_121", (string)request["pid"]);
             Assert.Equal("10", (string)request["did"]);
+            int liveRequests = app.Session.Unit.Commands.Count(c => (string)c["c"] == "get_live_events");
 
             // The details view places the fault's marker where the fault map puts it on the picture.
             var fault = JsonFaultImageDataHelper.GetFaultData(UnitModelFamily.Benchmark2500_3000, 10);
@@ -64,6 +69,8 @@ namespace SelteTec.Tests {
             Assert.Empty(Shown<SkiaSharpDotView>());
 
             app.Session.Do("back");
+            // Back on the whole history, the list asks for the events that came since.
+            Assert.Equal(liveRequests + 1, app.Session.Unit.Commands.Count(c => (string)c["c"] == "get_live_events"));
             app.Session.Do("tap Flame Loss During Run");
             fault = JsonFaultImageDataHelper.GetFaultData(UnitModelFamily.Benchmark2500_3000, 8);
             var dot = Shown<SkiaSharpDotView>().Single();
