@@ -150,9 +150,8 @@ namespace SelteTec.Data.Readers
 					device.UpdateConnectionInterval(ConnectionInterval.High);
 					//Connected
 				}
-				catch (TaskCanceledException taskEx)
+				catch (TaskCanceledException)
 				{
-					var xs = taskEx;
 					StopConnectionProcess("Couldn't Connect", "The connection timed out", true);
 					await adapter.DisconnectDeviceAsync(device);
 				}
