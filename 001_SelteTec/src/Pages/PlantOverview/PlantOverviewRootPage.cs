@@ -251,10 +251,8 @@ namespace SelteTec.Pages.PlantOverview
             IList<JsonPlantStatusUnitData> unitData, 
             IList<JsonPlantStatusWaterHeaterData> waterHeaterData)
         {
-            var fillStack = new StackLayout();
-            fillStack.Margin = new Thickness(0,30,0,40);
-
-            var topStack = fillStack;
+            var topStack = new StackLayout();
+            topStack.Margin = new Thickness(0,30,0,40);
 
             if (Tablet())
             {
