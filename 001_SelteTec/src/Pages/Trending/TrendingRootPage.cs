@@ -104,10 +104,6 @@ namespace SelteTec.Pages.Trending
                 graphType = GraphOptionType.SlowLogging;
             }
 
-            var hollows = new Dictionary<string, int>();
-            hollows.Add(GetTerm("fl"), 0);
-            hollows.Add(GetTerm("sl"), 1);
-
             fastSlowSegView = new TrendingSegmentView();
             fastSlowSegView.SetValuesAndDraw(graphType, GetTerm("fl"), GetTerm("sl"));
             fastSlowSegView.ValueChanged += OnFastSlowSegmentViewValueChange;
