@@ -153,18 +153,18 @@ namespace SelteTec.Pages.Connection
 			if (device == null || string.IsNullOrEmpty(device.Name)) { return; }
 
 			// make sure we don't have a duplicate listed
-			bool foundMatch = true;
-			// foundMatch starts true and is cleared when a listed device already has the same
-			// Uuid, so true here means the device is new and may be added.
+			bool isNewDevice = true;
+			// isNewDevice starts true and is cleared when a listed device already has the same
+			// Uuid, so true here means the device may be added.
 			foreach (IDevice item in this.devices)
 			{
 				if (item.Uuid.Equals(device.Uuid))
 				{
-					foundMatch = false;
+					isNewDevice = false;
 				}
 			}
 
-			if (foundMatch)
+			if (isNewDevice)
 			{
 				bool foundBenchmark = false;
 

@@ -218,9 +218,8 @@ namespace SelteTec.Pages.Connection
 				return;
 			}
 
-			// Despite its name, this flag is true when the UUID is not yet in the list. Only then
-			// is the device added.
-			var doesDeviceExist = true;
+			// True when the UUID is not yet in the list. Only then is the device added.
+			var isNewDevice = true;
 
 			lock (deviceListLock)
 			{
@@ -228,12 +227,12 @@ namespace SelteTec.Pages.Connection
 				{
 					if (currDevice.Uuid.Equals(device.Uuid))
 					{
-						doesDeviceExist = false;
+						isNewDevice = false;
 						break;
 					}
 				}
 
-				if (doesDeviceExist)
+				if (isNewDevice)
 				{
 					deviceList.Add(device);
 					// Rebuilds every button for each new device, so the cost grows with the list size.

@@ -150,10 +150,10 @@ namespace SelteTec.Pages.UnitStatus.Base
                 return EVENT_PARSE_ERROR_CODE;
             }
 
-            bool removeSelectionAbility = true;
+            bool selectionEnabled = true;
 
             if (isPlantOverviewPage)
-                removeSelectionAbility = false;
+                selectionEnabled = false;
 
             // Copies el so reversing it leaves the deserialized object untouched.
             var list = new List<JsonUnitEventRecord>(jsonEventList.el);
@@ -174,7 +174,7 @@ namespace SelteTec.Pages.UnitStatus.Base
                     IconImageName = ImageFactory.EventHexIconImagNameWithColor(event_record.c),
                     DateString = event_record.d,
                     TimeString = event_record.t,
-                    SelectionEnabled = removeSelectionAbility
+                    SelectionEnabled = selectionEnabled
                 };
 
                 // The unit ID label is shown only for positive unit IDs.
