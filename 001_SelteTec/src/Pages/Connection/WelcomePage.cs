@@ -131,19 +131,19 @@ namespace SelteTec.Pages.Connection
             {
                 fontSize = 20;
             }
-            var Save_Simplify = FirstTextBlock(fontSize);
+            var label_1 = FirstTextBlock(fontSize);
 
             var label_2 = LabelFactory.GetLabel("Optimize system efficiency and performance with cutting-edge features and comprehensive diagnostic capabilities.", fontSize, Colors.textGrey, CustomFont.Helvetica_55_Roman);
             var label_3 = LabelFactory.GetLabel("View plant status, track performance, and configure, calibrate and troubleshoot from anywhere in the mechanical room.", fontSize, Colors.textGrey, CustomFont.Helvetica_55_Roman);
 
             if (Phone())
             {
-                Save_Simplify.Margin = new Thickness(20, 0);
+                label_1.Margin = new Thickness(20, 0);
                 label_2.Margin = new Thickness(20, 0);
                 label_3.Margin = new Thickness(20, 0);
             }
 
-            return new List<View> { Save_Simplify, label_2, label_3 };
+            return new List<View> { label_1, label_2, label_3 };
         }
 
         private StackLayout FirstTextBlock(int fontSize)

@@ -14,7 +14,7 @@ namespace SelteTec.UI.CustomRenderers
     /// </summary>
     public class AEBottomButton : Button
     {
-        private IButtonActionReciever parentPaqe;
+        private IButtonActionReciever parentPage;
 
         public AEBottomButtonMode buttonMode { get; private set; }
         public string controlID { get; private set; }
@@ -59,7 +59,7 @@ namespace SelteTec.UI.CustomRenderers
         /// </summary>
         public void ConfigureWithJSON(IButtonActionReciever parent, JsonButton json)
         {
-            this.parentPaqe = parent;
+            this.parentPage = parent;
 
             this.controlID = json.cid;
             this.controlValue = json.cidv;
@@ -138,36 +138,36 @@ namespace SelteTec.UI.CustomRenderers
             {
                 this.OnClicked(this, args);
             }
-            else if (this.parentPaqe != null)
+            else if (this.parentPage != null)
             {
                 if (this.buttonMode == AEBottomButtonMode.BackButton)
                 {
-                    this.parentPaqe.OnButtonRequestsGoBack(this.backButtonPageID);
+                    this.parentPage.OnButtonRequestsGoBack(this.backButtonPageID);
                 }
                 else if (this.buttonMode == AEBottomButtonMode.PageLinkButton)
                 {
-                    this.parentPaqe.OnButtonRequestsGoToPageID(this.pageLinkButtonPageID, this.pageLinkButtonLaunchesModal);
+                    this.parentPage.OnButtonRequestsGoToPageID(this.pageLinkButtonPageID, this.pageLinkButtonLaunchesModal);
                 }
                 else
                 {
                     if (this.buttonMode == AEBottomButtonMode.NextButton)
                     {
-                        this.parentPaqe.OnButtonRequestsCallForNextPage(this.controlID);
+                        this.parentPage.OnButtonRequestsCallForNextPage(this.controlID);
                     }
                     else
                     {
-                        this.parentPaqe.OnButtonRequestsSendCommand(this.controlID, this.controlValue);
+                        this.parentPage.OnButtonRequestsSendCommand(this.controlID, this.controlValue);
                     }
 
                     // Modal closing only happens when there is no activity message, and only for
                     // next or command buttons.
                     if (this.showActivityMessage)
                     {
-                        this.parentPaqe.OnButtonRequestsShowActivityMessage(this.activityMessage);
+                        this.parentPage.OnButtonRequestsShowActivityMessage(this.activityMessage);
                     }
                     else if (this.canCloseModal)
                     {
-                        this.parentPaqe.OnButtonRequestsCloseModal();
+                        this.parentPage.OnButtonRequestsCloseModal();
                     }
                 }
             }

@@ -178,7 +178,7 @@ namespace SelteTec.UI.Graphs
 			absoluteLayout.TouchEnded += OnTouchesEnded;
 			absoluteLayout.TouchCancelled += OnTouchesCancelled;
 
-			var chartIventionStackView = new StackLayout(){
+			var chartStackView = new StackLayout(){
 				Spacing = 0,
 				HorizontalOptions = LayoutOptions.FillAndExpand,
 				Children = {
@@ -195,7 +195,7 @@ namespace SelteTec.UI.Graphs
 				Orientation = StackOrientation.Vertical,
 				Spacing = 0,
 				Children = {
-					chartIventionStackView,
+					chartStackView,
 					timeScaleRowView
 				}
 			};
