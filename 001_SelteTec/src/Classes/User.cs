@@ -601,8 +601,8 @@ namespace SelteTec.Classes
 						// never removed. The loop body runs at least once when more than two are present.
 						do
 						{
-							var lastPage = nav.NavigationStack[1] as BasePage;
-							nav.RemovePage(lastPage);
+							var pageAboveRoot = nav.NavigationStack[1] as BasePage;
+							nav.RemovePage(pageAboveRoot);
 						}
 						while (nav.NavigationStack.Count > 2);
 					}
