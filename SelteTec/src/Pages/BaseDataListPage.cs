@@ -24,18 +24,8 @@ namespace SelteTec.Pages
             ConfigureWithBaseJson(rootObject);
             
             var dataListObject = JsonConvert.DeserializeObject<JsonDataListPage>(jsonString);
-            var valuesDict = new Dictionary<string, string>();
-
-            foreach (var item in dataListObject.l)
-            {
-                // An item whose title repeats an earlier one is skipped, and a null title is stored
-                // as an empty one. A null l list throws in the foreach.
-                string title = item.t ?? "";
-                if (!valuesDict.ContainsKey(title))
-                    valuesDict.Add(title, item.v);
-            }
-
-            StackLayout dataList = ListFactory.DataList(valuesDict);
+            // A null l list throws.
+            StackLayout dataList = ListFactory.DataList(dataListObject.l);
             Content = GetMainScrollViewWithJson(dataListObject, dataList);
 		}
     }

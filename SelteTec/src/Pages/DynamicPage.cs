@@ -271,30 +271,16 @@ namespace SelteTec.Pages
             // A missing "l" reports a format error and leaves the page content unchanged.
             JsonDataListPage instance = JsonConvert.DeserializeObject<JsonDataListPage>(jsonString);
 
-			// Titles are dictionary keys, so an item whose "t" repeats an earlier title is skipped,
-			// and a null "t" is stored as an empty title.
-			Dictionary<string, string> dataListItems = new Dictionary<string, string>();
-
-
 			// Add in our dictionary entries: Title: Value Pair
 			if(instance.l == null)
 			{
                 OnJsonFormatError("No 'l' object was found for 'data_list': \n" + jsonString);
                 return;
 			}
-			else
-			{
-                foreach (JsonDataListItem item in instance.l)
-                {
-                    string title = item.t ?? "";
-                    if (!dataListItems.ContainsKey(title))
-                        dataListItems.Add(title, item.v);
-                }
-			}
 
 
 
-			StackLayout listView = ListFactory.DataList(dataListItems);
+			StackLayout listView = ListFactory.DataList(instance.l);
 
 
             // Add it to the Parent scroll view, grab the kpv object (if any), 

@@ -30,20 +30,15 @@ namespace SelteTec.Pages
 
 
 
-            Dictionary<string, string> dataListItems = new Dictionary<string, string>();
-            // Assumes "l" is present. An item whose title repeats an earlier one is skipped, and a
-            // null title is stored as an empty one.
+            // Assumes "l" is present.
             foreach (JsonDataListItem item in json.l)
             {
                 Trace("In loop: T " + item.t);
                 Trace("In loop: V " + item.v);
-                string title = item.t ?? "";
-                if (!dataListItems.ContainsKey(title))
-                    dataListItems.Add(title, item.v);
             }
 
 
-            return ListFactory.DataList(dataListItems);
+            return ListFactory.DataList(json.l);
         }
 
         // Empty StackLayout - If the View List ('vl') data is null or empty, no item to display in the list box.

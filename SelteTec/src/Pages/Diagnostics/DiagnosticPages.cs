@@ -225,16 +225,7 @@ namespace SelteTec.Pages.Diagnostics
 			// The data list is rebuilt from scratch on each payload; clearing first keeps
 			// refreshes from stacking duplicate lists.
 			dataListStackContainer.Children.Clear();
-			var dataDict = new Dictionary<string, string>();
-            foreach (JsonDataListItem listItem in json.l)
-            {
-				// An item whose t repeats an earlier title is skipped, and a null t is stored as
-				// an empty title.
-				string title = listItem.t ?? "";
-				if (!dataDict.ContainsKey(title))
-					dataDict.Add(title, listItem.v);
-			}
-			var dataList = SelteTec.UI.Factories.ListFactory.DataList(dataDict);
+			var dataList = SelteTec.UI.Factories.ListFactory.DataList(json.l);
 			dataListStackContainer.Children.Add(dataList);
             Trace("Manual Run Page: Unit says: " + user.currentUnit.isInManualMode.ToString());
 

@@ -134,6 +134,22 @@ namespace SelteTec.UI.Factories
             return layout;
         }
 
+        /// <summary>
+        /// Titles are dictionary keys, so an item whose title repeats an earlier one is skipped,
+        /// and a null title is stored as an empty one. A null list throws.
+        /// </summary>
+        public static StackLayout DataList(IEnumerable<JsonDataListItem> items)
+        {
+            var titledItems = new Dictionary<string, string>();
+            foreach (JsonDataListItem item in items)
+            {
+                string title = item.t ?? "";
+                if (!titledItems.ContainsKey(title))
+                    titledItems.Add(title, item.v);
+            }
+            return DataList(titledItems);
+        }
+
         public static StackLayout DataList(Dictionary<string, string> items)
         {
             var layout = new StackLayout

@@ -728,16 +728,7 @@ namespace SelteTec.UI.Factories
                 else if (type == "data_list")
                 {
                     var dataListPage = JsonConvert.DeserializeObject<JsonDataListPage>(item.ToString());
-                    Dictionary<string, string> dataListDict = new Dictionary<string, string>();
-                    foreach (var each in dataListPage.l)
-                    {
-                        // An entry whose "t" repeats an earlier one is skipped, and a null "t"
-                        // is stored as an empty title.
-                        string title = each.t ?? "";
-                        if (!dataListDict.ContainsKey(title))
-                            dataListDict.Add(title, each.v);
-                    }
-                    return ListFactory.DataList(dataListDict);
+                    return ListFactory.DataList(dataListPage.l);
                 }
                 else if (type == "event_details_view")
                 {
