@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using SelteTec.DRANEDOR.Utils;
 using Xunit;
@@ -22,13 +23,20 @@ namespace SelteTec.Tests {
             Assert.Contains("entry 3: 'Flame signal lost while the unit was firing.'", form);
 
             int opened = app.Session.Platform.OpenedUris.Count;
-            app.Session.Do("type 4 Replaced the flame rod");
+            app.Session.Do("type 4 Replaced the flame rod & gasket #2");
             string after = app.Session.Do("type 5 Jo Tech");
 
-            var uri = app.Session.Platform.OpenedUris.Skip(opened).Single().ToString();
-            Assert.StartsWith("mailto:techservices@company.example?subject=SelteTec Service Form&body=Product<br/>Benchmark 4000<br/><br/>Serial Number<br/>G-18-0412<br/><br/>", uri);
-            Assert.Contains("Fault Code<br/>8<br/><br/>Fault Date<br/>12-11-26 09:14:03<br/><br/>Fault Event ID<br/>8<br/><br/>Fault Title<br/>Flame Loss During Run", uri);
-            Assert.EndsWith("Additional Comments<br/>Replaced the flame rod<br/><br/>Technician's Name<br/>Jo Tech<br/><br/>", uri);
+            var uri = app.Session.Platform.OpenedUris.Skip(opened).Single();
+            Assert.StartsWith("mailto:techservices@company.example?subject=SelteTec Service Form&body=", uri.ToString());
+            // What was typed stays in the body, a plain text with a line a title or value: no '&'
+            // starts another field and no '#' a fragment.
+            var fields = uri.Query.Split('&');
+            Assert.Equal(2, fields.Length);
+            Assert.Empty(uri.Fragment);
+            string body = Uri.UnescapeDataString(fields[1].Substring("body=".Length));
+            Assert.StartsWith("Product\nBenchmark 4000\n\nSerial Number\nG-18-0412\n\n", body);
+            Assert.Contains("Fault Code\n8\n\nFault Date\n12-11-26 09:14:03\n\nFault Event ID\n8\n\nFault Title\nFlame Loss During Run", body);
+            Assert.EndsWith("Additional Comments\nReplaced the flame rod & gasket #2\n\nTechnician's Name\nJo Tech\n\n", body);
             Assert.StartsWith("== Event Details", after);
         }
 

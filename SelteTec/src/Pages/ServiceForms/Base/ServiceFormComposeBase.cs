@@ -377,9 +377,8 @@ namespace SelteTec.Pages.ServiceForms.Base
 						// item break would become ": : ".
 						gmailBody = Regex.Replace(gmailBody, "<br/><br/>", "   ---   ");
 						gmailBody = Regex.Replace(gmailBody, "<br/>", ": ");
-						// EscapeUriString leaves '&' and '?' unescaped, so those characters in
-						// typed text split the query.
-						gmailBody = Uri.EscapeUriString(gmailBody);
+						// EscapeDataString also escapes '&', '?' and '#', so typed text stays in the body.
+						gmailBody = Uri.EscapeDataString(gmailBody);
 						url = "googlegmail:///co?to=" + email + "&subject=" + gmailSubject + "&body=" + gmailBody;
 					}
 					else if (action == "Outlook")
@@ -398,20 +397,20 @@ namespace SelteTec.Pages.ServiceForms.Base
 					else
 					{
 						// may have more than 1 email client, the user has to decide
-						url = "mailto:" + email + "?subject=" + subject + "&body=" + body;
+						url = "mailto:" + email + "?subject=" + subject + "&body=" + Uri.EscapeDataString(body);
 					}
 				}
 				else
 				{
-					url = "mailto:" + email + "?subject=" + subject + "&body=" + body;
+					url = "mailto:" + email + "?subject=" + subject + "&body=" + Uri.EscapeDataString(body);
 
 				}
 			}
 			else
 			{
-				// On platforms other than iOS the body is not escaped and still holds <br/>
-				// markup; the address and subject go in unchanged.
-				url = "mailto:" + replyEmail + "?subject=" + emailSubject + "&body=" + emailBody;
+				// On platforms other than iOS the mail body is plain text, so each <br/> becomes a
+				// line break; the address and subject go in unchanged.
+				url = "mailto:" + replyEmail + "?subject=" + emailSubject + "&body=" + Uri.EscapeDataString(Regex.Replace(emailBody, "<br/>", "\n"));
 			}
 
 			Trace(url);
