@@ -1,9 +1,12 @@
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using SelteTec.Classes;
 using SelteTec.Classes.EZSetup;
 using SelteTec.Contracts.EZSetup;
+using SelteTec.Host;
 using SelteTec.Pages.EZSetup;
 using SelteTec.UI;
 using Xunit;
@@ -82,6 +85,23 @@ namespace SelteTec.Tests {
                 "tap Space Heating", "tap Other", "tap Next", "tap Next", "tap Next",
                 "tap Remote Setpoint", "tap Next", "tap Analog", "tap Next", "pick 1 Analog In 2");
             Assert.Equal(new[] { "o", "rs", "a", "ai2" }, new[] { "ak", "om", "sk", "idid" }.Select(k => (string)save["v"]["ba"][1][k]));
+        }
+
+        [Fact]
+        public void DateAndTimeAreReadAndSentAsMonthDayYearWhateverTheCulture() {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("da-DK");
+            try {
+                StartNewConfiguration("tap Stand Alone", "tap Next", "tap Manager", "tap Next", "tap Next");
+                var picker = ScreenReader.Elements(app.Session.Screen.VisiblePage).OfType<Xamarin.Forms.DatePicker>().Single();
+                Assert.Equal(new DateTime(2026, 12, 13), picker.Date);
+                app.OnMainThread(() => picker.Date = new DateTime(2026, 3, 7));
+                var sent = app.Session.Unit.Commands.Last(c => (string)c["c"] == "set_control");
+                Assert.Equal(new[] { "c_date", "03/07/2026" }, new[] { (string)sent["cid"], (string)sent["v"] });
+            } finally {
+                CultureInfo.CurrentCulture = culture;
+                app.CloseModals();
+            }
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using Xamarin.Forms;
 using SelteTec.Classes;
 using SelteTec.Constants;
@@ -482,10 +483,11 @@ namespace SelteTec.UI.Factories
                 datePicker.BackgroundColor = Color.Transparent;
             }
 
-            // An empty or unparseable date is ignored, and the picker keeps its default date.
+            // The date is read as MM/dd/yyyy, as it is sent, whatever the phone's culture. An empty
+            // or unparseable date is ignored, and the picker keeps its default date.
             try
             {
-                datePicker.Date = DateTime.Parse(defaultDate);
+                datePicker.Date = DateTime.Parse(defaultDate, CultureInfo.InvariantCulture);
             }
             catch
             {

@@ -3,6 +3,7 @@ using SelteTec.Data.JsonObjects.EZSetup.Base;
 using SelteTec.UI.Factories;
 using Newtonsoft.Json;
 using System;
+using System.Globalization;
 using Xamarin.Forms;
 
 namespace SelteTec.Pages.EZSetup.Base
@@ -25,10 +26,10 @@ namespace SelteTec.Pages.EZSetup.Base
 
             // Both values are sent to the unit before the pickers exist, so moving on without
             // touching them still sets the unit clock. It uses the phone's local time, e.g. 14:05
-            // on 03/07/2025 sends "03/07/2025" and "14:05".
+            // on 03/07/2025 sends "03/07/2025" and "14:05", whatever the phone's culture.
             DateTime now = DateTime.Now;
-            string currentDate = now.ToString("MM/dd/yyyy");
-            string currentTime = now.ToString("HH:mm");
+            string currentDate = now.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
+            string currentTime = now.ToString("HH:mm", CultureInfo.InvariantCulture);
             SetUnitDate(currentDate);
             SetUnitTime(currentTime);
 
@@ -53,10 +54,8 @@ namespace SelteTec.Pages.EZSetup.Base
 
         protected void OnDateEntered(object sender, EventArgs args)
         {
-            // DateTime.ToString() follows the current culture. Keeping the text before the first
-            // space drops the time part whenever that culture puts a space between date and time.
-            string dateString = (sender as DatePicker).Date.ToString();
-            dateString = dateString.Split(' ')[0];
+            // Sent as MM/dd/yyyy, as on load, whatever the phone's culture.
+            string dateString = (sender as DatePicker).Date.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
             SetUnitDate(dateString);
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Xamarin.Forms;
 using SelteTec.Classes;
 using SelteTec.DRANEDOR.Utils;
@@ -16,16 +17,13 @@ namespace SelteTec.UI.Factories.Cells
         }
 
         /// <summary>
-        /// Keeps only the date part of the picker's text, before the first space, then zero-pads it
-        /// before sending.
+        /// Sends the picker's date as MM/dd/yyyy, zero-padded, whatever the phone's culture.
         /// </summary>
         public void OnPickerSelectedItem(object sender, EventArgs args)
         {
             DatePicker picker = sender as DatePicker;
 
-            // The result follows the current culture's date format.
-            String dateString = picker.Date.ToString();
-            dateString = dateString.Split(' ')[0];
+            String dateString = picker.Date.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
             dateString = StringUtils.PadDateStringWithZeros(dateString);
 
             this.SendControlCommand(dateString);
