@@ -4,11 +4,6 @@ using SelteTec.Styles;
 
 namespace SelteTec.UI.TemperatureXYChart
 {
-	public enum XYChartLabelOrientation {
-		Vertical = 0,
-		Horizontal = 1
-	}
-
 	public class XYChartLabel : StackLayout
 	{
 		XYChartLabelOrientation chartOrientation;
