@@ -7,10 +7,11 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using SelteTec.Droid.CustomRenderers.UI;
+using SelteTec.UI.CustomRenderers;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
-[assembly: ExportRenderer(typeof(Image), typeof(LeftAlignedImageRenderer))]
+[assembly: ExportRenderer(typeof(LeftAlignedImage), typeof(LeftAlignedImageRenderer))]
 namespace SelteTec.Droid.CustomRenderers.UI
 {
     /// <summary>

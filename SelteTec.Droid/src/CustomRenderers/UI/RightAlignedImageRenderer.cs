@@ -7,6 +7,7 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using SelteTec.Droid.CustomRenderers.UI;
+using SelteTec.UI.CustomRenderers;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Android.Views.Animations;
@@ -14,7 +15,7 @@ using Android.Graphics.Drawables.Shapes;
 using Android.Animation;
 using SelteTec;
 
-[assembly: ExportRenderer(typeof(Image), typeof(RightAlignedImageRenderer))]
+[assembly: ExportRenderer(typeof(RightAlignedImage), typeof(RightAlignedImageRenderer))]
 namespace SelteTec.Droid.CustomRenderers.UI
 {
     /// <summary>
