@@ -17,14 +17,13 @@ namespace SelteTec.UI.Factories.Cells
         }
 
         /// <summary>
-        /// Sends the picker's date as MM/dd/yyyy, zero-padded, whatever the phone's culture.
+        /// Sends the picker's date as MM/dd/yyyy, whatever the phone's culture.
         /// </summary>
         public void OnPickerSelectedItem(object sender, EventArgs args)
         {
             DatePicker picker = sender as DatePicker;
 
             String dateString = picker.Date.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
-            dateString = StringUtils.PadDateStringWithZeros(dateString);
 
             this.SendControlCommand(dateString);
         }
